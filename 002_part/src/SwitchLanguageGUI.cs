@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SwitchLanguageGUI : MonoBehaviour
+{
+	public Texture2D texRu;
+	
+	public virtual void Start()
+	{
+		string lang;
+		lang = PlayerPrefs.GetString("Language");
+		if (lang == "ru")
+		{
+			GetComponent<GUITexture>().texture = texRu;
+		}
+	}
+}

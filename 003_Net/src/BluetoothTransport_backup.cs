@@ -1,0 +1,10 @@
+using	UnityEngine;
+using System.Net.Sockets;
+
+
+public class BluetoothTransport_backup
+{
+	public BluetoothTransport_backup()
+	{
+	}
+}

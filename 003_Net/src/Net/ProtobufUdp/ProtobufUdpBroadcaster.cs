@@ -1,0 +1,43 @@
+using PixEngine.Network.Proto;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+
+namespace Net.ProtobufUdp
+{
+    public class ProtobufUdpBroadcaster
+    {
+        public static void BroadcastData(int port)
+        {
+            Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            IPEndPoint localEP = new IPEndPoint(IPAddress.Broadcast, port);
+            IPEndPoint localWifiEP = new IPEndPoint(IPAddress.Parse("192.168.1.255"), port);
+
+            UdpPixMessage nmessage = new UdpPixMessage();
+            nmessage.Request = UdpPixMessage.RequestType.SearchingServers;
+            byte[] data = UdpPixMessage.SerializeToBytes(nmessage);
+
+            s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
+            s.SendTo(data, localEP);
+            s.SendTo(data, localWifiEP);
+            s.Close();
+        }
+
+        public static void SendData(string host, int port, UdpPixMessage message)
+        {
+            SendData(IPAddress.Parse(host), port, message);
+        }
+
+        public static void SendData(IPAddress host, int port, UdpPixMessage message)
+        {
+            Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            IPAddress broadcast = host;
+            IPEndPoint localEP = new IPEndPoint(broadcast, port);
+
+            byte[] data = UdpPixMessage.SerializeToBytes(message);
+
+            s.SendTo(data, localEP);
+            s.Close();
+        }
+    }
+}
