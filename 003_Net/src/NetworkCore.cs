@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using	UnityEngine;
 using System.Net.Sockets;
 using Net;
-using Net.ProtobufTcp;
 using Net.ProtobufUdp;
-using TelteDex.Network.Proto;
-using TelteDex.Network.Utils;
+using PixEngine.Network.Proto;
 
 public class ServerCallbackInfo
 {
@@ -128,7 +126,7 @@ public class ServerCallbackInfo_WidgetLayoutInfo : ServerCallbackInfo
 
 public class MacroInfo
 {
-	public MacroInfo(uint id, TelteDex.Network.Proto.TcpPixMessage.MacroCommandType commandType, string name, string desc, string command, string caption, byte[] icon, uint iconWidth, uint iconHeight)
+	public MacroInfo(uint id, PixEngine.Network.Proto.TcpPixMessage.MacroCommandType commandType, string name, string desc, string command, string caption, byte[] icon, uint iconWidth, uint iconHeight)
 	{
 		Id = id;
 		CommandType = commandType;
@@ -144,7 +142,7 @@ public class MacroInfo
 		Texture.LoadImage(Icon);
 	}
 		
-	public static	MacroInfo	Deserialize(TelteDex.Network.Proto.TcpPixMessage.MacroInfo proto)
+	public static	MacroInfo	Deserialize(PixEngine.Network.Proto.TcpPixMessage.MacroInfo proto)
 	{
 		if (proto == null) return null;
 		
@@ -158,9 +156,9 @@ public class MacroInfo
 		return null;
 	}
 	
-	public static	TelteDex.Network.Proto.TcpPixMessage.MacroInfo	Serialize(MacroInfo macroInfo)
+	public static	PixEngine.Network.Proto.TcpPixMessage.MacroInfo	Serialize(MacroInfo macroInfo)
 	{
-		TelteDex.Network.Proto.TcpPixMessage.MacroInfo	proto = new TelteDex.Network.Proto.TcpPixMessage.MacroInfo();
+		PixEngine.Network.Proto.TcpPixMessage.MacroInfo	proto = new PixEngine.Network.Proto.TcpPixMessage.MacroInfo();
 		proto.Id = macroInfo.Id;
 		proto.CommandType = macroInfo.CommandType;
 		proto.Name = macroInfo.Name;
@@ -176,25 +174,25 @@ public class MacroInfo
 	public static	byte[]	SerializeToBytes(MacroInfo macroInfo)
 	{
 		if (macroInfo == null) return new byte[0];
-		TelteDex.Network.Proto.TcpPixMessage.MacroInfo proto = Serialize(macroInfo);
+		PixEngine.Network.Proto.TcpPixMessage.MacroInfo proto = Serialize(macroInfo);
 		
 		if (proto == null) return new byte[0];
 		
-		return TelteDex.Network.Proto.TcpPixMessage.MacroInfo.SerializeToBytes(proto);
+		return PixEngine.Network.Proto.TcpPixMessage.MacroInfo.SerializeToBytes(proto);
 	}
 	public static	byte[]	SerializeToBytes(List<MacroInfo> macroInfoList)
 	{
-		TelteDex.Network.Proto.TcpPixMessage	msg = new TelteDex.Network.Proto.TcpPixMessage();
-		msg.Request = TelteDex.Network.Proto.TcpPixMessage.RequestType.Both_IncomingRawData;
-		msg.Macro = new List<TelteDex.Network.Proto.TcpPixMessage.MacroInfo>();
+		PixEngine.Network.Proto.TcpPixMessage	msg = new PixEngine.Network.Proto.TcpPixMessage();
+		msg.Request = PixEngine.Network.Proto.TcpPixMessage.RequestType.Both_IncomingRawData;
+		msg.Macro = new List<PixEngine.Network.Proto.TcpPixMessage.MacroInfo>();
 		
 		foreach (MacroInfo macroInfo in macroInfoList)
 		{
-			TelteDex.Network.Proto.TcpPixMessage.MacroInfo proto = Serialize(macroInfo);
+			PixEngine.Network.Proto.TcpPixMessage.MacroInfo proto = Serialize(macroInfo);
 			msg.Macro.Add(proto);
 		}
 		
-		return TelteDex.Network.Proto.TcpPixMessage.SerializeToBytes(msg);
+		return PixEngine.Network.Proto.TcpPixMessage.SerializeToBytes(msg);
 	}
 	
 	public static	List<MacroInfo>	Deserialize(byte[] Data)
@@ -203,9 +201,9 @@ public class MacroInfo
 		
 		try
 		{
-			TelteDex.Network.Proto.TcpPixMessage	msg = TelteDex.Network.Proto.TcpPixMessage.Deserialize(Data);
+			PixEngine.Network.Proto.TcpPixMessage	msg = PixEngine.Network.Proto.TcpPixMessage.Deserialize(Data);
 			
-			foreach (TelteDex.Network.Proto.TcpPixMessage.MacroInfo proto in msg.Macro)
+			foreach (PixEngine.Network.Proto.TcpPixMessage.MacroInfo proto in msg.Macro)
 			{
 				MacroInfo macroInfo = Deserialize(proto);
 				if (macroInfo != null)
@@ -221,7 +219,7 @@ public class MacroInfo
 	}
 	
 	public uint		Id;
-	public TelteDex.Network.Proto.TcpPixMessage.MacroCommandType		CommandType;
+	public PixEngine.Network.Proto.TcpPixMessage.MacroCommandType		CommandType;
 	public string	Name;
 	public string	Desc;
 	public string	Command;
@@ -238,7 +236,7 @@ public class ClipboardInfo
 {
 	public ClipboardInfo(AppWindowInfo windowInfo,
 	                     uint id,
-	                     TelteDex.Network.Proto.TcpPixMessage.ClipboardContentType contentType,
+	                     PixEngine.Network.Proto.TcpPixMessage.ClipboardContentType contentType,
 	                     string caption = "",
 	                     string contentText = "",
 	                     byte[] contentImage = null,
@@ -259,7 +257,7 @@ public class ClipboardInfo
 			Texture.LoadImage(ContentImage);
 	}
 	
-	public static	ClipboardInfo	Deserialize(TelteDex.Network.Proto.TcpPixMessage.ClipboardInfo proto)
+	public static	ClipboardInfo	Deserialize(PixEngine.Network.Proto.TcpPixMessage.ClipboardInfo proto)
 	{
 		if (proto == null) return null;
 		
@@ -283,9 +281,9 @@ public class ClipboardInfo
 		return null;
 	}
 	
-	public static	TelteDex.Network.Proto.TcpPixMessage.ClipboardInfo	Serialize(ClipboardInfo clipboard)
+	public static	PixEngine.Network.Proto.TcpPixMessage.ClipboardInfo	Serialize(ClipboardInfo clipboard)
 	{
-		TelteDex.Network.Proto.TcpPixMessage.ClipboardInfo	proto = new TelteDex.Network.Proto.TcpPixMessage.ClipboardInfo();
+		PixEngine.Network.Proto.TcpPixMessage.ClipboardInfo	proto = new PixEngine.Network.Proto.TcpPixMessage.ClipboardInfo();
 		
 		proto.AppWindow = AppWindowInfo.Serialize(clipboard.WindowInfo);
 		proto.Id = clipboard.Id;
@@ -302,7 +300,7 @@ public class ClipboardInfo
 	public AppWindowInfo					WindowInfo;
 	
 	public uint										Id;
-	public TelteDex.Network.Proto.TcpPixMessage.ClipboardContentType	ContentType;
+	public PixEngine.Network.Proto.TcpPixMessage.ClipboardContentType	ContentType;
 	public string									Caption;
 	
 	public string				ContentText;
@@ -320,7 +318,7 @@ public class WidgetLayoutInfo
 		LayoutConfig = layoutConfig;
 	}
 	
-	public static	WidgetLayoutInfo	Deserialize(TelteDex.Network.Proto.TcpPixMessage.WidgetLayoutInfo proto)
+	public static	WidgetLayoutInfo	Deserialize(PixEngine.Network.Proto.TcpPixMessage.WidgetLayoutInfo proto)
 	{
 		if (proto == null) return null;
 		
@@ -334,9 +332,9 @@ public class WidgetLayoutInfo
 		return null;
 	}
 	
-	public static	TelteDex.Network.Proto.TcpPixMessage.WidgetLayoutInfo	Serialize(WidgetLayoutInfo info)
+	public static	PixEngine.Network.Proto.TcpPixMessage.WidgetLayoutInfo	Serialize(WidgetLayoutInfo info)
 	{
-		TelteDex.Network.Proto.TcpPixMessage.WidgetLayoutInfo	proto = LayoutInfo.Serialize(info.LayoutConfig);
+		PixEngine.Network.Proto.TcpPixMessage.WidgetLayoutInfo	proto = LayoutInfo.Serialize(info.LayoutConfig);
 		return proto;
 	}
 	
@@ -356,7 +354,7 @@ public class	AppWindowInfo
 	public string Title;
 	public	string	ProcessFilename;
 	
-	public static	AppWindowInfo	Deserialize(TelteDex.Network.Proto.TcpPixMessage.AppWindowInfo proto)
+	public static	AppWindowInfo	Deserialize(PixEngine.Network.Proto.TcpPixMessage.AppWindowInfo proto)
 	{
 		if (proto == null) return null;
 		
@@ -371,9 +369,9 @@ public class	AppWindowInfo
 		return null;
 	}
 	
-	public static	TelteDex.Network.Proto.TcpPixMessage.AppWindowInfo	Serialize(AppWindowInfo windowInfo)
+	public static	PixEngine.Network.Proto.TcpPixMessage.AppWindowInfo	Serialize(AppWindowInfo windowInfo)
 	{
-		TelteDex.Network.Proto.TcpPixMessage.AppWindowInfo proto = new TelteDex.Network.Proto.TcpPixMessage.AppWindowInfo();
+		PixEngine.Network.Proto.TcpPixMessage.AppWindowInfo proto = new PixEngine.Network.Proto.TcpPixMessage.AppWindowInfo();
 		proto.AppId = windowInfo.AppId;
 		proto.ProcessFilename = windowInfo.ProcessFilename;
 		proto.Title = windowInfo.Title;

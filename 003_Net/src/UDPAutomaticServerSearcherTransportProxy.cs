@@ -5,7 +5,6 @@ using System.Threading;
 using System.Timers;
 using Net;
 using Net.ProtobufUdp;
-using Net.ProtobufTcp;
 
 public class UDPAutomaticServerSearcherTransportProxy : ATransportProxy
 {
@@ -69,9 +68,9 @@ public class UDPAutomaticServerSearcherTransportProxy : ATransportProxy
 		{
 			if (udpListener.IsNewMessageAvailable())
 			{
-				TelteDex.Network.Proto.UdpPixMessage msg = udpListener.GetMessage();
+				PixEngine.Network.Proto.UdpPixMessage msg = udpListener.GetMessage();
 				
-				if (msg.Request == TelteDex.Network.Proto.UdpPixMessage.RequestType.ServerAuthorization)
+				if (msg.Request == PixEngine.Network.Proto.UdpPixMessage.RequestType.ServerAuthorization)
 				{
 					ConnectToServer(udpListener.GetLastAdress().ToString(), 25565);
 					StopSearchingServers();

@@ -1,0 +1,270 @@
+// Stand-in for Unity's scene objects: Object, GameObject, Component, Behaviour, MonoBehaviour, Transform.
+// Objects live in Player's scene list; Player runs their life-cycle calls frame by frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		private string objectName;
+		internal bool destroyed;
+
+		public virtual string name { get { return objectName; } set { objectName = value; } }
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool aNull = (object)a == null || a.destroyed, bNull = (object)b == null || b.destroyed;
+			if (aNull || bNull)
+				return aNull && bNull;
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return o != null; }
+		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
+		public override int GetHashCode() { return base.GetHashCode(); }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		public static void Destroy(Object obj) { Destroy(obj, 0); }
+		public static void Destroy(Object obj, float t) { if (obj != null) Player.QueueDestroy(obj, Time.time + t); }
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+		}
+
+		public static Object Instantiate(Object original) { return Player.Clone(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Player.Clone(original, position, rotation); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Player.Clone(original, null, null); }
+
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static Object FindObjectOfType(Type type)
+		{
+			foreach (GameObject go in Player.Objects)
+				if (go.activeInHierarchy && go.GetComponent(type) != null) return go.GetComponent(type);
+			return null;
+		}
+
+		internal object ShallowCopy() { return MemberwiseClone(); }
+	}
+
+	public class GameObject : Object
+	{
+		internal List<Component> components = new List<Component>();
+		internal bool keepOnLoad;
+		private bool active = true;
+		private Transform objectTransform;
+
+		public string tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object") {}
+		public GameObject(string name)
+		{
+			this.name = name;
+			objectTransform = new Transform();
+			objectTransform.gameObject = this;
+			components.Add(objectTransform);
+			Player.Register(this);
+		}
+		public GameObject(string name, params Type[] types) : this(name)
+		{
+			foreach (Type t in types) AddComponent(t);
+		}
+
+		public Transform transform { get { return objectTransform; } }
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return active; } }
+		public bool activeInHierarchy { get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+
+		public void SetActive(bool value)
+		{
+			if (active == value) return;
+			active = value;
+			if (value) Player.AwakeTree(this);
+		}
+
+		internal void SetActiveSilently(bool value) { active = value; }
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type)
+		{
+			Component c = (Component)Activator.CreateInstance(type);
+			c.gameObject = this;
+			components.Add(c);
+			if (activeInHierarchy) Player.Awake(c);
+			return c;
+		}
+
+		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(c => !((Object)(object)c).destroyed); }
+		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
+		public Component GetComponent(string type)
+		{
+			return components.FirstOrDefault(c => !c.destroyed && BaseTypes(c.GetType()).Any(t => t.Name == type));
+		}
+		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
+		public T GetComponentInChildren<T>()
+		{
+			T found = GetComponent<T>();
+			foreach (Transform child in transform.children)
+				if (found == null) found = child.gameObject.GetComponentInChildren<T>();
+			return found;
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		public void SendMessage(string methodName, object value)
+		{
+			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
+				Player.Call(b, methodName, value);
+		}
+
+		public bool CompareTag(string t) { return tag == t; }
+
+		public static GameObject Find(string name)
+		{
+			if (name.StartsWith("/"))
+			{
+				string[] path = name.Substring(1).Split('/');
+				GameObject root = Player.Objects.FirstOrDefault(g => g.transform.parent == null && g.name == path[0] && g.activeInHierarchy);
+				if (root == null || path.Length == 1) return root;
+				Transform t = root.transform.Find(string.Join("/", path.Skip(1)));
+				return t == null ? null : t.gameObject;
+			}
+			if (name.Contains("/"))
+				return Player.Objects.Where(g => g.activeInHierarchy).Select(g => g.transform.Find(name.Substring(name.IndexOf('/') + 1)))
+					.Where(t => t != null && t.parent.name == name.Substring(0, name.IndexOf('/'))).Select(t => t.gameObject).FirstOrDefault();
+			return Player.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			return Player.Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+		}
+		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+
+		internal static IEnumerable<Type> BaseTypes(Type t)
+		{
+			for (; t != null; t = t.BaseType) yield return t;
+		}
+	}
+
+	public class Component : Object
+	{
+		public GameObject gameObject { get; internal set; }
+		public Transform transform { get { return gameObject.transform; } }
+		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+
+		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
+		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
+		public bool CompareTag(string t) { return gameObject.tag == t; }
+	}
+
+	public class Behaviour : Component
+	{
+		public bool enabled = true;
+		public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
+		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
+		public Coroutine StartCoroutine(string methodName) { return Player.StartCoroutine(this, (IEnumerator)Player.Invoke(this, methodName)); }
+		public void StopAllCoroutines() { Player.StopCoroutines(this); }
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public class Coroutine
+	{
+		internal MonoBehaviour owner;
+		internal Stack<IEnumerator> routines = new Stack<IEnumerator>();
+		internal float waitUntil;
+		internal Coroutine waitFor;
+		internal bool done;
+	}
+
+	public class YieldInstruction {}
+
+	public class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		private Transform parentTransform;
+		internal List<Transform> children = new List<Transform>();
+		public Vector3 localPosition;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+
+		public Transform parent
+		{
+			get { return parentTransform; }
+			set
+			{
+				Vector3 p = position; Quaternion r = rotation;
+				if (parentTransform != null) parentTransform.children.Remove(this);
+				parentTransform = value;
+				if (value != null) value.children.Add(this);
+				position = p; rotation = r;
+			}
+		}
+		public void SetParent(Transform p) { parent = p; }
+		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int i) { return children[i]; }
+		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+
+		public Vector3 position
+		{
+			get { return parentTransform == null ? localPosition : parentTransform.position + parentTransform.rotation * localPosition; }
+			set { localPosition = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position); }
+		}
+		public Quaternion rotation
+		{
+			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
+			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+
+		// rotates by euler angles in the object's own space, as Unity's default
+		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
+		public void LookAt(Transform target) { LookAt(target.position); }
+		public void Translate(Vector3 v) { position = position + rotation * v; }
+
+		// "/A/B" starts at a root object, "A/B" at this transform's children
+		public Transform Find(string name)
+		{
+			if (name.StartsWith("/"))
+			{
+				GameObject go = GameObject.Find(name);
+				return go == null ? null : go.transform;
+			}
+			Transform t = this;
+			foreach (string part in name.Split('/'))
+			{
+				t = t.children.FirstOrDefault(c => c.name == part && !c.destroyed);
+				if (t == null) return null;
+			}
+			return t;
+		}
+		public Transform FindChild(string name) { return Find(name); }
+	}
+}
