@@ -8,9 +8,14 @@ using Xunit;
 
 static class Setup
 {
+	public const int WebPort = 8781;
+
 	[ModuleInitializer]
 	internal static void Init()
 	{
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + WebPort);
+		Net.ProtobufUdp.ProtobufUdpBroadcaster.BroadcastAddress = System.Net.IPAddress.Loopback;
+		Net.ProtobufUdp.ProtobufUdpBroadcaster.WifiBroadcastAddress = System.Net.IPAddress.Loopback;
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));
 	}
 }

@@ -6,6 +6,26 @@ using Net;
 using Net.ProtobufUdp;
 using PixEngine.Network.Proto;
 
+// the start of the remote-control client: the transport stack with the protocol on top
+public class NetworkCore : MonoBehaviour
+{
+	public	ITransport	transport;
+	public	IProtocol	protocol;
+
+	void Awake()
+	{
+		ITransport tcp = gameObject.AddComponent<TCPIPTransportWithHeaders>();
+		ITransport search = gameObject.AddComponent<UDPAutomaticServerSearcherTransportProxy>().SetTransport(tcp);
+		transport = gameObject.AddComponent<UnityThreadTransportProxy>().SetTransport(search);
+		protocol = gameObject.AddComponent<ProtobufProtocol>().SetTransport(transport);
+	}
+
+	void Start()
+	{
+		transport.Connect("");
+	}
+}
+
 public class ServerCallbackInfo
 {
 	public ServerCallbackInfo(EServerCallbackInfoType serverCallbackInfoType)

@@ -7,11 +7,14 @@ namespace Net.ProtobufUdp
 {
     public class ProtobufUdpBroadcaster
     {
+        public static IPAddress BroadcastAddress = IPAddress.Broadcast;
+        public static IPAddress WifiBroadcastAddress = IPAddress.Parse("192.168.1.255");
+
         public static void BroadcastData(int port)
         {
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            IPEndPoint localEP = new IPEndPoint(IPAddress.Broadcast, port);
-            IPEndPoint localWifiEP = new IPEndPoint(IPAddress.Parse("192.168.1.255"), port);
+            IPEndPoint localEP = new IPEndPoint(BroadcastAddress, port);
+            IPEndPoint localWifiEP = new IPEndPoint(WifiBroadcastAddress, port);
 
             UdpPixMessage nmessage = new UdpPixMessage();
             nmessage.Request = UdpPixMessage.RequestType.SearchingServers;
