@@ -36,8 +36,11 @@ public class RemoteClient : IDisposable
 		return info;
 	}
 
+	// the client lets go first, so that its search does not hold the reply port for the next test
 	public void Dispose()
 	{
+		Core.transport.Disconnect();
+		Engine.RunUntil(() => Statuses.LastOrDefault() == ETransportStatus.ETransportStatus_None, 3);
 		Engine.Load(() => {});
 		Server.Stop();
 	}

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System;
-using Boo.Lang;
 using System.Collections.Generic;
 
 [System.Serializable]

@@ -78,7 +78,7 @@ namespace UnityEngine
 			get
 			{
 				Vector3 f = this * Vector3.forward, u = this * Vector3.up, r = this * Vector3.right;
-				float ex = (float)Math.Asin(Mathf.Clamp(-f.y, -1, 1)) * Mathf.Rad2Deg;
+				float ex = (float)(Math.Atan2(-f.y, Math.Sqrt((double)f.x * f.x + (double)f.z * f.z)) * 180 / Math.PI);
 				float ey, ez;
 				if (Math.Abs(f.y) < 0.9999f)
 				{

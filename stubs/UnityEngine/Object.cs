@@ -188,6 +188,7 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> routines = new Stack<IEnumerator>();
 		internal float waitUntil;
+		internal int frame;
 		internal Coroutine waitFor;
 		internal bool done;
 	}

@@ -17,16 +17,24 @@ namespace UnityEngine
 		private static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		private static List<string> sceneNames = new List<string>();
 		private static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		private static string pendingLevel;
-		private static bool pendingAdditive;
+		private static List<KeyValuePair<string, bool>> pendingLevels = new List<KeyValuePair<string, bool>>();
+		private static bool additive;
 
-		// called by the frame loop, e.g. the physics step
-		public static event Action FixedStep;
+		// called at the end of each frame
 		public static event Action FrameEnd;
 
 		public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed).ToList(); } }
 
 		internal static void Register(GameObject go) { objects.Add(go); }
+
+		// turns a built object into a prefab asset: out of the scene, active, to be instantiated
+		public static GameObject Prefab(GameObject go)
+		{
+			objects.Remove(go);
+			foreach (Transform child in go.transform.children) Prefab(child.gameObject);
+			go.SetActiveSilently(true);
+			return go;
+		}
 
 		public static void RegisterScene(string name, Action build)
 		{
@@ -34,10 +42,10 @@ namespace UnityEngine
 			scenes[name] = build;
 		}
 
-		internal static void LoadLevel(string name, bool additive)
+		// as in Unity, a level loads at the end of the frame
+		internal static void LoadLevel(string name, bool add)
 		{
-			pendingLevel = name;
-			pendingAdditive = additive;
+			pendingLevels.Add(new KeyValuePair<string, bool>(name, add));
 		}
 
 		// loads a scene at once: what the Host calls to start one
@@ -48,19 +56,24 @@ namespace UnityEngine
 				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 				return;
 			}
-			if (!pendingAdditive)
+			if (!additive)
 			{
 				foreach (GameObject go in Objects.Where(g => !g.transform.root.gameObject.keepOnLoad))
 					DestroyNow(go);
 				coroutines.RemoveAll(c => c.owner.gameObject.destroyed);
 			}
-			pendingAdditive = false;
-			Application.loadedLevelName = name;
-			Application.loadedLevel = sceneNames.IndexOf(name);
+			bool add = additive;
+			additive = false;
+			if (!add)
+			{
+				Application.loadedLevelName = name;
+				Application.loadedLevel = sceneNames.IndexOf(name);
+			}
 			Console.WriteLine("[scene] " + name + " loaded");
 			scenes[name]();
-			foreach (MonoBehaviour b in Behaviours())
-				Call(b, "OnLevelWasLoaded", Application.loadedLevel);
+			if (!add)
+				foreach (MonoBehaviour b in Behaviours())
+					Call(b, "OnLevelWasLoaded", Application.loadedLevel);
 		}
 
 		public static void RunFrame()
@@ -75,7 +88,7 @@ namespace UnityEngine
 				}
 			foreach (MonoBehaviour b in Behaviours())
 				Call(b, "FixedUpdate");
-			if (FixedStep != null) FixedStep();
+			Physics.Simulate();
 			foreach (MonoBehaviour b in Behaviours())
 				Call(b, "Update");
 			RunCoroutines();
@@ -90,12 +103,13 @@ namespace UnityEngine
 				DestroyNow(d.Key);
 			}
 			objects.RemoveAll(g => g.destroyed);
+			Input.EndFrame();
 			if (FrameEnd != null) FrameEnd();
-			if (pendingLevel != null)
+			foreach (var level in pendingLevels.ToList())
 			{
-				string level = pendingLevel;
-				pendingLevel = null;
-				LoadScene(level);
+				pendingLevels.Remove(level);
+				additive = level.Value;
+				LoadScene(level.Key);
 			}
 		}
 
@@ -187,7 +201,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToList())
 			{
 				if (c.done || c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
-				if (Time.time < c.waitUntil - 1e-4f || (c.waitFor != null && !c.waitFor.done)) continue;
+				if (c.frame == Time.frameCount || Time.time < c.waitUntil - 1e-4f || (c.waitFor != null && !c.waitFor.done)) continue;
 				Step(c);
 			}
 			coroutines.RemoveAll(c => c.done);
@@ -196,6 +210,7 @@ namespace UnityEngine
 		private static void Step(Coroutine c)
 		{
 			c.waitFor = null;
+			c.frame = Time.frameCount;
 			while (c.routines.Count > 0)
 			{
 				IEnumerator r = c.routines.Peek();

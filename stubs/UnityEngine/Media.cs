@@ -1,0 +1,231 @@
+// Stand-in for Unity's camera, input and media components. Nothing is drawn or heard: the media
+// components only hold the state that the game sets (what plays, which sprite or text shows).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum RenderingPath { UsePlayerSettings, VertexLit, Forward, DeferredLighting, DeferredShading }
+
+	// a perspective camera looking along its transform's forward (the Host sets it looking straight down)
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60;
+		public float nearClipPlane = 0.3f;
+		public RenderingPath renderingPath;
+
+		public static Camera main
+		{
+			get
+			{
+				GameObject go = GameObject.FindGameObjectWithTag("MainCamera");
+				return go == null ? null : go.GetComponent<Camera>();
+			}
+		}
+
+		private float TanHalf { get { return (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2); } }
+		private float Aspect { get { return (float)Screen.width / Screen.height; } }
+
+		private Vector3 ViewDirection(Vector3 screen)
+		{
+			return new Vector3((screen.x / Screen.width * 2 - 1) * TanHalf * Aspect, (screen.y / Screen.height * 2 - 1) * TanHalf, 1);
+		}
+
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			return new Ray(transform.position, transform.rotation * ViewDirection(position));
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			return transform.position + transform.rotation * (ViewDirection(position) * position.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			return new Vector3((l.x / (l.z * TanHalf * Aspect) + 1) / 2 * Screen.width, (l.y / (l.z * TanHalf) + 1) / 2 * Screen.height, l.z);
+		}
+	}
+
+	public enum KeyCode { None, Escape, Space, Menu, Return }
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public Vector2 position;
+		public Vector2 deltaPosition;
+		public TouchPhase phase;
+		public int fingerId;
+	}
+
+	// the Host sets what the player's hand does; edges (down, up, began, ended) last one frame
+	public static class Input
+	{
+		public static Vector3 mousePosition;
+		private static bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+		private static List<Touch> touches = new List<Touch>();
+		private static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+
+		public static bool GetMouseButton(int button) { return held[button]; }
+		public static bool GetMouseButtonDown(int button) { return down[button]; }
+		public static bool GetMouseButtonUp(int button) { return up[button]; }
+		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
+		public static int touchCount { get { return touches.Count; } }
+		public static Touch GetTouch(int index) { return touches[index]; }
+
+		public static void SetMouseButton(int button, bool pressed)
+		{
+			if (pressed && !held[button]) down[button] = true;
+			if (!pressed && held[button]) up[button] = true;
+			held[button] = pressed;
+		}
+
+		public static void PressKey(KeyCode key) { keysDown.Add(key); }
+
+		public static void SetTouch(Vector2 position, TouchPhase phase)
+		{
+			Touch t = touches.Count > 0 ? touches[0] : new Touch();
+			t.deltaPosition = touches.Count > 0 ? position - t.position : new Vector2(0, 0);
+			t.position = position;
+			t.phase = phase;
+			touches.Clear();
+			touches.Add(t);
+		}
+
+		internal static void EndFrame()
+		{
+			down = new bool[3];
+			up = new bool[3];
+			keysDown.Clear();
+			touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+			for (int i = 0; i < touches.Count; i++)
+			{
+				Touch t = touches[i];
+				t.phase = TouchPhase.Stationary;
+				t.deltaPosition = new Vector2(0, 0);
+				touches[i] = t;
+			}
+		}
+	}
+
+	public class AudioClip : Object {}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1;
+		public bool mute;
+		public bool loop;
+		public bool isPlaying { get; private set; }
+		public AudioClip lastPlayed { get; private set; }
+
+		public void Play() { isPlaying = true; lastPlayed = clip; }
+		public void Stop() { isPlaying = false; }
+		public void PlayOneShot(AudioClip shot) { lastPlayed = shot; }
+		public void PlayOneShot(AudioClip shot, float volumeScale) { lastPlayed = shot; }
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static bool pause;
+		public static float volume = 1;
+	}
+
+	public class AnimationState
+	{
+		public float speed = 1;
+		public float time;
+	}
+
+	public class Animation : Behaviour
+	{
+		private Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public bool isPlaying { get; private set; }
+		public string lastPlayed { get; private set; }
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				if (!states.ContainsKey(name)) states[name] = new AnimationState();
+				return states[name];
+			}
+		}
+
+		public bool Play() { return Play("default"); }
+		public bool Play(string name) { isPlaying = true; lastPlayed = name; return true; }
+		public void Stop() { isPlaying = false; }
+	}
+
+	public class Animator : Behaviour
+	{
+		public float speed = 1;
+		public string lastPlayed { get; private set; }
+
+		public void Play(string stateName) { lastPlayed = stateName; }
+		public void Play(string stateName, int layer) { lastPlayed = stateName; }
+		public void SetTrigger(string name) { lastPlayed = name; }
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+		public int playCount { get; private set; }
+
+		public void Play() { isPlaying = true; playCount++; }
+		public void Stop() { isPlaying = false; }
+	}
+
+	public class Material : Object
+	{
+		public Color color = Color.white;
+		public Vector2 mainTextureOffset;
+		public Texture mainTexture;
+
+		public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		private Material ownMaterial;
+
+		public Material material
+		{
+			get { return ownMaterial ?? (ownMaterial = new Material()); }
+			set { ownMaterial = value; }
+		}
+	}
+
+	public class MeshRenderer : Renderer {}
+
+	public enum LightShadows { None, Hard, Soft }
+
+	public class Light : Behaviour
+	{
+		public LightShadows shadows;
+		public float intensity = 1;
+		public Color color = Color.white;
+	}
+
+	public class TextMesh : Component
+	{
+		private string current;
+
+		public string text
+		{
+			get { return current; }
+			set { if (value != current) Console.WriteLine("[text] " + name + ": " + value); current = value; }
+		}
+	}
+
+	public class GUITexture : Behaviour
+	{
+		public Texture texture;
+		public Color color;
+	}
+
+	public class Sprite : Object {}
+}

@@ -1,0 +1,245 @@
+// Stand-in for Unity's physics: Rigidbody, sphere and box colliders, contacts reported once on entering
+// (OnCollisionEnter on both sides, OnTriggerEnter/Exit for triggers), equal-mass sphere hits that pass
+// the motion on, resting on boxes, damping that ends in an exact zero, gravity, and Physics.Raycast.
+// Boxes are axis-aligned (their rotation is not taken into account).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public Vector3 angularVelocity;
+		public float mass = 1;
+		public float drag;
+		public float angularDrag = 0.05f;
+		public bool useGravity = true;
+		public bool isKinematic;
+		// below this speed a body comes to rest: its velocity becomes exactly zero
+		public float sleepVelocity = 0.15f;
+
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			switch (mode)
+			{
+				case ForceMode.Impulse: velocity += force / mass; break;
+				case ForceMode.VelocityChange: velocity += force; break;
+				case ForceMode.Force: velocity += force * Time.fixedDeltaTime / mass; break;
+				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+			}
+		}
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void Sleep() { velocity = Vector3.zero; }
+	}
+
+	public class Collider : Component
+	{
+		public bool isTrigger;
+		public bool enabled = true;
+		public Vector3 center;
+		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
+
+		internal Vector3 WorldCenter { get { return transform.position + transform.rotation * Vector3.Scale(center, transform.localScale); } }
+		internal virtual Vector3 Closest(Vector3 p) { return WorldCenter; }
+		internal virtual float? RayHit(Ray ray) { return null; }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public float radius = 0.5f;
+
+		internal float WorldRadius { get { Vector3 s = transform.localScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
+		internal override Vector3 Closest(Vector3 p)
+		{
+			Vector3 d = p - WorldCenter;
+			return d.magnitude <= WorldRadius ? p : WorldCenter + d.normalized * WorldRadius;
+		}
+		internal override float? RayHit(Ray ray)
+		{
+			Vector3 oc = ray.origin - WorldCenter;
+			float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - WorldRadius * WorldRadius, h = b * b - c;
+			if (h < 0) return null;
+			float t = -b - Mathf.Sqrt(h);
+			return t >= 0 ? t : (c <= 0 ? 0f : (float?)null);
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 size = Vector3.one;
+
+		internal Vector3 Half { get { Vector3 s = Vector3.Scale(size, transform.localScale) / 2; return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)); } }
+		internal override Vector3 Closest(Vector3 p)
+		{
+			Vector3 c = WorldCenter, h = Half;
+			return new Vector3(Mathf.Clamp(p.x, c.x - h.x, c.x + h.x), Mathf.Clamp(p.y, c.y - h.y, c.y + h.y), Mathf.Clamp(p.z, c.z - h.z, c.z + h.z));
+		}
+		internal override float? RayHit(Ray ray)
+		{
+			Vector3 c = WorldCenter, h = Half;
+			float tMin = 0, tMax = float.MaxValue;
+			float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
+			float[] lo = { c.x - h.x, c.y - h.y, c.z - h.z }, hi = { c.x + h.x, c.y + h.y, c.z + h.z };
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < lo[i] || o[i] > hi[i]) return null; continue; }
+				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+				tMin = Math.Max(tMin, Math.Min(t1, t2));
+				tMax = Math.Min(tMax, Math.Max(t1, t2));
+			}
+			return tMin <= tMax ? tMin : (float?)null;
+		}
+	}
+
+	public class Collision
+	{
+		public Collider collider { get; internal set; }
+		public GameObject gameObject { get { return collider.gameObject; } }
+		public Transform transform { get { return collider.transform; } }
+		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+		public Vector3 relativeVelocity { get; internal set; }
+	}
+
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 point { get; internal set; }
+		public float distance { get; internal set; }
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		private static HashSet<Tuple<Collider, Collider>> contacts = new HashSet<Tuple<Collider, Collider>>();
+
+		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.MaxValue); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+		{
+			hit = new RaycastHit();
+			foreach (Collider c in Colliders())
+			{
+				float? t = c.RayHit(ray);
+				if (t.HasValue && t.Value <= maxDistance && (hit.collider == null || t.Value < hit.distance))
+					hit = new RaycastHit { collider = c, distance = t.Value, point = ray.GetPoint(t.Value) };
+			}
+			return hit.collider != null;
+		}
+
+		private static List<Collider> Colliders()
+		{
+			return Player.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
+		}
+
+		private static Rigidbody Body(Collider c)
+		{
+			Rigidbody b = c.attachedRigidbody;
+			return b != null && !b.isKinematic ? b : null;
+		}
+
+		internal static void Simulate()
+		{
+			float dt = Time.fixedDeltaTime;
+			List<Collider> all = Colliders();
+			foreach (Rigidbody b in all.Select(Body).Where(b => b != null).Distinct())
+			{
+				if (b.useGravity) b.velocity += gravity * dt;
+				b.transform.position += b.velocity * dt;
+			}
+			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
+			List<Action> events = new List<Action>();
+			for (int i = 0; i < all.Count; i++)
+				for (int j = i + 1; j < all.Count; j++)
+				{
+					Collider a = all[i], c = all[j];
+					if (a.gameObject == c.gameObject || (Body(a) == null && Body(c) == null)) continue;
+					Vector3 relative = (Body(a) != null ? Body(a).velocity : Vector3.zero) - (Body(c) != null ? Body(c).velocity : Vector3.zero);
+					if (!Touch(a, c, !a.isTrigger && !c.isTrigger)) continue;
+					var pair = Tuple.Create(a, c);
+					now.Add(pair);
+					if (!contacts.Contains(pair)) events.Add(() => Enter(a, c, relative));
+				}
+			foreach (var gone in contacts.Where(p => !now.Contains(p) && (p.Item1.isTrigger || p.Item2.isTrigger)).ToList())
+				events.Add(() => Exit(gone.Item1, gone.Item2));
+			contacts = now;
+			foreach (Rigidbody b in all.Select(Body).Where(b => b != null).Distinct())
+			{
+				b.velocity = b.velocity * (1f / (1f + b.drag * dt));
+				if (b.velocity.magnitude < b.sleepVelocity) b.velocity = Vector3.zero;
+			}
+			foreach (Action e in events) e();
+		}
+
+		// whether the two touch; solid ones are pushed apart and their motion into each other resolved
+		private static bool Touch(Collider a, Collider c, bool solid)
+		{
+			SphereCollider sa = a as SphereCollider ?? c as SphereCollider;
+			if (sa == null)
+				return Overlap((BoxCollider)a, (BoxCollider)c);
+			c = sa == a ? c : a;
+			SphereCollider sc = c as SphereCollider;
+			Vector3 p = sa.WorldCenter, q = sc != null ? sc.WorldCenter : c.Closest(p);
+			float r = sc != null ? sa.WorldRadius + sc.WorldRadius : sa.WorldRadius;
+			Vector3 d = p - q;
+			float dist = d.magnitude;
+			if (dist > r + 0.01f) return false;
+			if (!solid) return true;
+			Vector3 n = dist > 1e-5f ? d / dist : Vector3.up;
+			Rigidbody ba = Body(sa), bc = Body(c);
+			float push = r - dist;
+			if (push > 0)
+			{
+				if (ba != null && bc != null) { ba.transform.position += n * (push / 2); bc.transform.position -= n * (push / 2); }
+				else if (ba != null) ba.transform.position += n * push;
+				else bc.transform.position -= n * push;
+			}
+			Vector3 va = ba != null ? ba.velocity : Vector3.zero, vc = bc != null ? bc.velocity : Vector3.zero;
+			float approach = Vector3.Dot(va - vc, n);
+			if (approach >= 0) return true;
+			if (ba != null && bc != null)
+			{
+				// elastic along the normal: equal masses swap their motion along it
+				float ma = ba.mass, mc = bc.mass, ua = Vector3.Dot(va, n), uc = Vector3.Dot(vc, n);
+				ba.velocity = va + n * ((ua * (ma - mc) + 2 * mc * uc) / (ma + mc) - ua);
+				bc.velocity = vc + n * ((uc * (mc - ma) + 2 * ma * ua) / (ma + mc) - uc);
+			}
+			else if (ba != null) ba.velocity = va - n * Vector3.Dot(va, n);
+			else bc.velocity = vc - n * Vector3.Dot(vc, n);
+			return true;
+		}
+
+		private static bool Overlap(BoxCollider a, BoxCollider c)
+		{
+			Vector3 d = a.WorldCenter - c.WorldCenter, h = a.Half + c.Half;
+			return Math.Abs(d.x) <= h.x && Math.Abs(d.y) <= h.y && Math.Abs(d.z) <= h.z;
+		}
+
+		private static void Enter(Collider a, Collider c, Vector3 relative)
+		{
+			bool trigger = a.isTrigger || c.isTrigger;
+			foreach (MonoBehaviour m in a.gameObject.components.OfType<MonoBehaviour>().ToList())
+				if (trigger) Player.Call(m, "OnTriggerEnter", c); else Player.Call(m, "OnCollisionEnter", new Collision { collider = c, relativeVelocity = relative });
+			foreach (MonoBehaviour m in c.gameObject.components.OfType<MonoBehaviour>().ToList())
+				if (trigger) Player.Call(m, "OnTriggerEnter", a); else Player.Call(m, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = -relative });
+		}
+
+		private static void Exit(Collider a, Collider c)
+		{
+			foreach (MonoBehaviour m in a.gameObject.components.OfType<MonoBehaviour>().ToList()) Player.Call(m, "OnTriggerExit", c);
+			foreach (MonoBehaviour m in c.gameObject.components.OfType<MonoBehaviour>().ToList()) Player.Call(m, "OnTriggerExit", a);
+		}
+	}
+}
