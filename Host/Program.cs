@@ -1,11 +1,13 @@
 // Stands in for the Unity player: loads the scene that the first argument names, runs frames,
-// and reads commands from standard input (wait N, show, quit, and the scene's own commands).
+// and reads commands from standard input: what a player's hand does, wait N, show, quit,
+// and the scene's own commands. Option: --input touch|mouse (the script Classic's camera carries).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -18,7 +20,10 @@ public static class Program
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+		for (int i = 1; i + 1 < args.Length; i += 2)
+			if (args[i] == "--input") GameScenes.InputDevice = args[i + 1];
 		RemoteScene.Register();
+		GameScenes.Register();
 		Player.LoadScene(args.Length > 0 ? args[0] : "Remote");
 		Player.RunFrame();
 		string line;
@@ -27,11 +32,67 @@ public static class Program
 			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) continue;
 			if (w[0] == "quit") break;
-			if (w[0] == "wait") Wait(w.Length > 1 ? float.Parse(w[1]) : 1);
-			else if (w[0] == "show") Show();
-			else if (!SceneCommands(w)) Console.WriteLine("unknown command: " + line);
+			try
+			{
+				if (!Command(w) && !SceneCommands(w)) Console.WriteLine("unknown command: " + line);
+			}
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+			{
+				Console.WriteLine("bad command: " + line);
+			}
 		}
 		Player.Quit();
+	}
+
+	private static bool Command(string[] w)
+	{
+		switch (w[0])
+		{
+			case "wait":
+				Wait(w.Length > 1 ? float.Parse(w[1]) : 1);
+				return true;
+			case "show":
+				Show();
+				return true;
+			case "mouse":
+				Input.mousePosition = new Vector3(float.Parse(w[2]), float.Parse(w[3]), 0);
+				if (w[1] != "drag") Input.SetMouseButton(0, w[1] == "down");
+				Wait(Time.deltaTime);
+				return true;
+			case "touch":
+				Input.SetTouch(new Vector2(float.Parse(w[2]), float.Parse(w[3])), w[1] == "begin" ? TouchPhase.Began : w[1] == "move" ? TouchPhase.Moved : TouchPhase.Ended);
+				Wait(Time.deltaTime);
+				return true;
+			case "key":
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+				Wait(Time.deltaTime);
+				return true;
+			case "click":
+				Click(w[1], w[2], w.Skip(3).Select(Arg).ToArray());
+				Wait(Time.deltaTime);
+				return true;
+		}
+		return false;
+	}
+
+	private static object Arg(string s)
+	{
+		int i;
+		float f;
+		if (int.TryParse(s, out i)) return i;
+		if (float.TryParse(s, out f)) return f;
+		return s == "true" || s == "false" ? (object)(s == "true") : s;
+	}
+
+	// what a UI button or an animation event calls: a method of the object's scripts, or SetActive
+	private static void Click(string name, string method, object[] args)
+	{
+		GameObject go = Player.Objects.FirstOrDefault(g => g.name == name);
+		if (go == null) { Console.WriteLine("no object " + name); return; }
+		if (method == "SetActive") { go.SetActive((bool)args[0]); return; }
+		MonoBehaviour b = go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method) != null);
+		if (b == null) { Console.WriteLine("no method " + method + " on " + name); return; }
+		Player.Call(b, method, args);
 	}
 
 	public static void Wait(float seconds)
@@ -43,9 +104,21 @@ public static class Program
 		}
 	}
 
+	// each active object: name, tag, world and screen position; each UI text; what OnGUI drew
 	private static void Show()
 	{
-		foreach (string text in GUI.Drawn)
-			Console.WriteLine("[gui] " + text.Replace("\n", "\n[gui] "));
+		Camera cam = Camera.main;
+		foreach (GameObject go in Player.Objects.Where(g => g.activeInHierarchy))
+		{
+			string line = "[object] " + go.name + " (" + go.tag + ") at " + go.transform.position;
+			if (cam != null && go.GetComponent<Collider>() != null) line += " screen " + cam.WorldToScreenPoint(go.transform.position);
+			Text text = go.GetComponent<Text>();
+			if (text != null && text.text != null) line += " text \"" + text.text + "\"" + (text.enabled ? "" : " (hidden)");
+			Image image = go.GetComponent<Image>();
+			if (image != null && image.sprite != null) line += " sprite " + image.sprite.name + (image.enabled ? "" : " (hidden)");
+			Console.WriteLine(line);
+		}
+		foreach (string drawn in GUI.Drawn)
+			Console.WriteLine("[gui] " + drawn.Replace("\n", "\n[gui] "));
 	}
 }

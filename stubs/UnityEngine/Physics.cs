@@ -1,5 +1,5 @@
 // Stand-in for Unity's physics: Rigidbody, sphere and box colliders, contacts reported once on entering
-// (OnCollisionEnter on both sides, OnTriggerEnter/Exit for triggers), equal-mass sphere hits that pass
+// (OnCollisionEnter on both sides, OnTriggerEnter/Exit for triggers; not for what starts out touching), equal-mass sphere hits that pass
 // the motion on, resting on boxes, damping that ends in an exact zero, gravity, and Physics.Raycast.
 // Boxes are axis-aligned (their rotation is not taken into account).
 using System;
@@ -125,6 +125,8 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		private static HashSet<Tuple<Collider, Collider>> contacts = new HashSet<Tuple<Collider, Collider>>();
+		// colliders already simulated: one that starts out touching another has not entered it
+		private static HashSet<Collider> known = new HashSet<Collider>();
 
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.MaxValue); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
@@ -170,11 +172,12 @@ namespace UnityEngine
 					if (!Touch(a, c, !a.isTrigger && !c.isTrigger)) continue;
 					var pair = Tuple.Create(a, c);
 					now.Add(pair);
-					if (!contacts.Contains(pair)) events.Add(() => Enter(a, c, relative));
+					if (!contacts.Contains(pair) && known.Contains(a) && known.Contains(c)) events.Add(() => Enter(a, c, relative));
 				}
 			foreach (var gone in contacts.Where(p => !now.Contains(p) && (p.Item1.isTrigger || p.Item2.isTrigger)).ToList())
 				events.Add(() => Exit(gone.Item1, gone.Item2));
 			contacts = now;
+			known = new HashSet<Collider>(all);
 			foreach (Rigidbody b in all.Select(Body).Where(b => b != null).Distinct())
 			{
 				b.velocity = b.velocity * (1f / (1f + b.drag * dt));
