@@ -32,6 +32,8 @@ public static class GameScenes
 			Player.RegisterScene("Quest_" + level, () => Build(() => Quest(level)));
 		}
 		Player.RegisterScene("CPU_Challenge", () => Build(Battle));
+		Player.RegisterScene("MP", () => Build(() => TwoPlayers(typeof(MPController), typeof(MPHighlightSelect), typeof(P1Controller), typeof(P2Controller), true)));
+		Player.RegisterScene("MPBluetooth", () => Build(() => TwoPlayers(typeof(MPControllerBluetooth), typeof(MPHighlightSelectBluetooth), typeof(P1ControllerBT), typeof(P2ControllerBT), false)));
 		Player.RegisterScene("FireworkCPU", () => Build(() => Firework(typeof(FireControllerCPU))));
 		Player.RegisterScene("Firework", () => Build(() => Firework(typeof(FireController))));
 	}
@@ -184,6 +186,22 @@ public static class GameScenes
 		Prefab(blacks);
 		Stars();
 		On(MainCamera(typeof(CPUGameController), typeof(CPUHighlightSelect), typeof(CPUTurn)));
+	}
+
+	// the two-player game: player1's pawns (server) and player2's (client) are spawned by SetCoordsXML;
+	// over WiFi the server sends their moves (observed views), over Bluetooth both sides push and Sync corrects
+	private static void TwoPlayers(Type controller, Type input, Type p1Script, Type p2Script, bool observed)
+	{
+		Board();
+		foreach (string name in new[] { "t1Score", "t2Score", "tRound", "tDisconnect", "tFault", "tCombo", "particleFX", "starsFX", "tNextTurn", "tGreat", "tDraw", "pause" }) Ui(name);
+		foreach (GameObject pawn in new[] { Prefab(Pawn("player1", "Player", p1Script)), Prefab(Pawn("player2", "Enemy", p2Script)) })
+			if (observed) pawn.GetComponent<NetworkView>().observed = pawn.GetComponent<Rigidbody>();
+		On(Obj("ax", null, typeof(ax)));
+		Stars();
+		GameObject cam = MainCamera(controller, input);
+		if (InputDevice == "mpmouse") cam.AddComponent<MPHighlightSelectMouse>();
+		if (InputDevice == "mouse") cam.AddComponent<HighlightSelectMouse>();
+		On(cam);
 	}
 
 	// the rank stars beside the board: pStar1.. for the player, eStar1.. for the other side

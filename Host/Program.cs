@@ -2,6 +2,7 @@
 // and reads commands from standard input: what a player's hand does, wait N, show, quit,
 // and the scene's own commands. Option: --input touch|mouse (the script Classic's camera carries).
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -20,15 +21,27 @@ public static class Program
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-		for (int i = 1; i + 1 < args.Length; i += 2)
-			if (args[i] == "--input") GameScenes.InputDevice = args[i + 1];
 		RemoteScene.Register();
 		GameScenes.Register();
+		for (int i = 1; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--input") GameScenes.InputDevice = args[i + 1];
+			if (args[i] == "--serve") Serve(int.Parse(args[i + 1]));
+			if (args[i] == "--join") Join(args[i + 1]);
+		}
 		Player.LoadScene(args.Length > 0 ? args[0] : "Remote");
 		Player.RunFrame();
+		// commands are typed while the frames go on: network scenes keep running in real time between them
+		BlockingCollection<string> typed = new BlockingCollection<string>();
+		new Thread(() => { string l; while ((l = Console.ReadLine()) != null) typed.Add(l); typed.CompleteAdding(); }) { IsBackground = true }.Start();
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		while (!typed.IsCompleted)
 		{
+			if (!typed.TryTake(out line, RealTime ? 0 : Timeout.Infinite))
+			{
+				if (RealTime) Wait(Time.deltaTime);
+				continue;
+			}
 			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) continue;
 			if (w[0] == "quit") break;
@@ -42,6 +55,21 @@ public static class Program
 			}
 		}
 		Player.Quit();
+	}
+
+	// the lobby's part: the server waits for its client, then both load the two-player scene
+	private static void Serve(int port)
+	{
+		RealTime = true;
+		Network.InitializeServer(1, port, false);
+		while (Network.connections == 0) Wait(Time.deltaTime);
+	}
+
+	private static void Join(string address)
+	{
+		RealTime = true;
+		string[] hostPort = address.Split(':');
+		while (Network.Connect(hostPort[0], int.Parse(hostPort[1])) != NetworkConnectionError.NoError) Thread.Sleep(200);
 	}
 
 	private static bool Command(string[] w)
@@ -114,6 +142,8 @@ public static class Program
 			if (cam != null && go.GetComponent<Collider>() != null) line += " screen " + cam.WorldToScreenPoint(go.transform.position);
 			Text text = go.GetComponent<Text>();
 			if (text != null && text.text != null) line += " text \"" + text.text + "\"" + (text.enabled ? "" : " (hidden)");
+			Renderer renderer = go.GetComponent<Renderer>();
+			if (go.GetComponent<StarController>() != null) line += renderer.enabled ? " shown" : " hidden";
 			Image image = go.GetComponent<Image>();
 			if (image != null && image.sprite != null) line += " sprite " + image.sprite.name + (image.enabled ? "" : " (hidden)");
 			Console.WriteLine(line);

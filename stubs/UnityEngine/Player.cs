@@ -20,8 +20,7 @@ namespace UnityEngine
 		private static List<KeyValuePair<string, bool>> pendingLevels = new List<KeyValuePair<string, bool>>();
 		private static bool additive;
 
-		// called at the end of each frame
-		public static event Action FrameEnd;
+		private static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
 		public static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed).ToList(); } }
 
@@ -30,10 +29,17 @@ namespace UnityEngine
 		// turns a built object into a prefab asset: out of the scene, active, to be instantiated
 		public static GameObject Prefab(GameObject go)
 		{
+			if (go.transform.parent == null) prefabs[go.name] = go;
 			objects.Remove(go);
 			foreach (Transform child in go.transform.children) Prefab(child.gameObject);
 			go.SetActiveSilently(true);
 			return go;
+		}
+
+		internal static GameObject FindPrefab(string name)
+		{
+			GameObject go;
+			return prefabs.TryGetValue(name, out go) ? go : null;
 		}
 
 		public static void RegisterScene(string name, Action build)
@@ -104,7 +110,7 @@ namespace UnityEngine
 			}
 			objects.RemoveAll(g => g.destroyed);
 			Input.EndFrame();
-			if (FrameEnd != null) FrameEnd();
+			Network.Pump();
 			foreach (var level in pendingLevels.ToList())
 			{
 				pendingLevels.Remove(level);
