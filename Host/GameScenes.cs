@@ -198,10 +198,8 @@ public static class GameScenes
 			if (observed) pawn.GetComponent<NetworkView>().observed = pawn.GetComponent<Rigidbody>();
 		On(Obj("ax", null, typeof(ax)));
 		Stars();
-		GameObject cam = MainCamera(controller, input);
-		if (InputDevice == "mpmouse") cam.AddComponent<MPHighlightSelectMouse>();
-		if (InputDevice == "mouse") cam.AddComponent<HighlightSelectMouse>();
-		On(cam);
+		// --input mouse adds HighlightSelectMouse (a local push of a Player pawn, beside MPController's own input)
+		On(InputDevice == "mouse" ? MainCamera(controller, input, typeof(HighlightSelectMouse)) : MainCamera(controller, input));
 	}
 
 	// the rank stars beside the board: pStar1.. for the player, eStar1.. for the other side
