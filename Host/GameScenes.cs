@@ -84,11 +84,6 @@ public static class GameScenes
 		return On(go);
 	}
 
-	public static GameObject Prefab(GameObject go)
-	{
-		return Player.Prefab(go);
-	}
-
 	private static GameObject MainCamera(params Type[] scripts)
 	{
 		GameObject cam = At(Obj("Main Camera", "MainCamera", new[] { typeof(Camera), typeof(AudioSource), typeof(NetworkView) }.Concat(scripts).ToArray()), 0, 12, 0);
@@ -105,17 +100,17 @@ public static class GameScenes
 		GameObject table = At(On(Obj("Table", "Table", typeof(BoxCollider))), 0, -3, 0);
 		table.GetComponent<BoxCollider>().size = new Vector3(200, 1, 200);
 		At(On(Obj("Radar", null, typeof(Renderer), typeof(AudioSource))), -50, 0.5f, 0, radarParent);
-		Prefab(Obj("FX", "FX", typeof(ParticleSystem), typeof(AudioSource)));
+		Player.Prefab(Obj("FX", "FX", typeof(ParticleSystem), typeof(AudioSource)));
 	}
 
 	private static void Classic(Type controller, Type input, Type playerScript, Type enemyScript, params string[] ui)
 	{
 		Board();
 		foreach (string name in ui.Concat(new[] { "particleFX", "starsFX" })) Ui(name);
-		Prefab(At(Pawn("player", "Player", playerScript), 0, 0.5f, -6));
+		Player.Prefab(At(Pawn("player", "Player", playerScript), 0, 0.5f, -6));
 		GameObject blacks = Obj("blacks", null);
 		for (int i = 1; i <= 5; i++) Pawn("Pawn" + i, "Pawn", enemyScript, blacks.transform);
-		Prefab(blacks);
+		Player.Prefab(blacks);
 		On(MainCamera(controller, input));
 	}
 
@@ -182,8 +177,8 @@ public static class GameScenes
 			Pawn("Player" + i, "Player", typeof(PlayerController), player.transform);
 			Pawn("Enemy" + i, "Enemy", typeof(EnemyController), blacks.transform);
 		}
-		Prefab(player);
-		Prefab(blacks);
+		Player.Prefab(player);
+		Player.Prefab(blacks);
 		Stars();
 		On(MainCamera(typeof(CPUGameController), typeof(CPUHighlightSelect), typeof(CPUTurn)));
 	}
@@ -194,7 +189,7 @@ public static class GameScenes
 	{
 		Board();
 		foreach (string name in new[] { "t1Score", "t2Score", "tRound", "tDisconnect", "tFault", "tCombo", "particleFX", "starsFX", "tNextTurn", "tGreat", "tDraw", "pause" }) Ui(name);
-		foreach (GameObject pawn in new[] { Prefab(Pawn("player1", "Player", p1Script)), Prefab(Pawn("player2", "Enemy", p2Script)) })
+		foreach (GameObject pawn in new[] { Player.Prefab(Pawn("player1", "Player", p1Script)), Player.Prefab(Pawn("player2", "Enemy", p2Script)) })
 			if (observed) pawn.GetComponent<NetworkView>().observed = pawn.GetComponent<Rigidbody>();
 		On(Obj("ax", null, typeof(ax)));
 		Stars();
@@ -215,7 +210,7 @@ public static class GameScenes
 	private static void Firework(Type controller)
 	{
 		foreach (string name in new[] { "wText", "t1Score", "t2Score" }) Ui(name);
-		Prefab(Obj("prefab", "FX", typeof(ParticleSystem)));
+		Player.Prefab(Obj("prefab", "FX", typeof(ParticleSystem)));
 		On(MainCamera(controller));
 	}
 

@@ -30,7 +30,6 @@ namespace UnityEngine
 		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 		public static void LoadLevel(string name) { Player.LoadLevel(name, false); }
 		public static void LoadLevelAdditive(string name) { Player.LoadLevel(name, true); }
-		public static void Quit() { Player.Quit(); }
 	}
 
 	public static class Debug
@@ -38,7 +37,6 @@ namespace UnityEngine
 		private static object locker = new object();
 
 		public static void Log(object message) { Write(LogType.Log, message, ""); }
-		public static void LogWarning(object message) { Write(LogType.Warning, message, ""); }
 		public static void LogError(object message) { Write(LogType.Error, message, ""); }
 		public static void LogException(Exception e) { Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? ""); }
 
@@ -143,17 +141,12 @@ namespace UnityEngine
 		}
 	}
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object {}
 
 	public class Texture2D : Texture
 	{
-		private byte[] data;
-
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public bool LoadImage(byte[] data) { this.data = data; return data != null && data.Length > 0; }
+		public Texture2D(int width, int height) {}
+		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 	}
 
 	// sign-in service stand-in: nobody is signed in, so every report answers false

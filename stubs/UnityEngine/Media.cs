@@ -49,7 +49,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Escape, Space, Menu, Return }
+	public enum KeyCode { None, Escape, Space, Menu }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
@@ -57,7 +57,6 @@ namespace UnityEngine
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int fingerId;
 	}
 
 	// the Host sets what the player's hand does; edges (down, up, began, ended) last one frame
@@ -117,33 +116,26 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1;
 		public bool mute;
-		public bool loop;
 		public bool isPlaying { get; private set; }
-		public AudioClip lastPlayed { get; private set; }
 
-		public void Play() { isPlaying = true; lastPlayed = clip; }
+		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip shot) { lastPlayed = shot; }
-		public void PlayOneShot(AudioClip shot, float volumeScale) { lastPlayed = shot; }
+		public void PlayOneShot(AudioClip shot) {}
 	}
 
 	public class AudioListener : Behaviour
 	{
 		public static bool pause;
-		public static float volume = 1;
 	}
 
 	public class AnimationState
 	{
 		public float speed = 1;
-		public float time;
 	}
 
 	public class Animation : Behaviour
 	{
 		private Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		public bool isPlaying { get; private set; }
-		public string lastPlayed { get; private set; }
 
 		public AnimationState this[string name]
 		{
@@ -154,28 +146,19 @@ namespace UnityEngine
 			}
 		}
 
-		public bool Play() { return Play("default"); }
-		public bool Play(string name) { isPlaying = true; lastPlayed = name; return true; }
-		public void Stop() { isPlaying = false; }
+		public bool Play() { return true; }
 	}
 
 	public class Animator : Behaviour
 	{
-		public float speed = 1;
 		public string lastPlayed { get; private set; }
 
 		public void Play(string stateName) { lastPlayed = stateName; }
-		public void Play(string stateName, int layer) { lastPlayed = stateName; }
-		public void SetTrigger(string name) { lastPlayed = name; }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public int playCount { get; private set; }
-
-		public void Play() { isPlaying = true; playCount++; }
-		public void Stop() { isPlaying = false; }
+		public void Play() {}
 	}
 
 	public class Material : Object
@@ -199,16 +182,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshRenderer : Renderer {}
-
-	public enum LightShadows { None, Hard, Soft }
-
-	public class Light : Behaviour
-	{
-		public LightShadows shadows;
-		public float intensity = 1;
-		public Color color = Color.white;
-	}
+	public class Light : Behaviour {}
 
 	public class TextMesh : Component
 	{
@@ -224,7 +198,6 @@ namespace UnityEngine
 	public class GUITexture : Behaviour
 	{
 		public Texture texture;
-		public Color color;
 	}
 
 	public class Sprite : Object {}

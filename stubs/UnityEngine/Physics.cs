@@ -13,10 +13,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		// below this speed a body comes to rest: its velocity becomes exactly zero
@@ -33,7 +31,6 @@ namespace UnityEngine
 			}
 		}
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void Sleep() { velocity = Vector3.zero; }
 	}
 
 	public class Collider : Component
@@ -99,9 +96,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get; internal set; }
 	}
 
 	public struct Ray
@@ -109,16 +103,12 @@ namespace UnityEngine
 		public Vector3 origin, direction;
 
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -136,7 +126,7 @@ namespace UnityEngine
 			{
 				float? t = c.RayHit(ray);
 				if (t.HasValue && t.Value <= maxDistance && (hit.collider == null || t.Value < hit.distance))
-					hit = new RaycastHit { collider = c, distance = t.Value, point = ray.GetPoint(t.Value) };
+					hit = new RaycastHit { collider = c, distance = t.Value };
 			}
 			return hit.collider != null;
 		}
@@ -168,11 +158,10 @@ namespace UnityEngine
 				{
 					Collider a = all[i], c = all[j];
 					if (a.gameObject == c.gameObject || (Body(a) == null && Body(c) == null)) continue;
-					Vector3 relative = (Body(a) != null ? Body(a).velocity : Vector3.zero) - (Body(c) != null ? Body(c).velocity : Vector3.zero);
 					if (!Touch(a, c, !a.isTrigger && !c.isTrigger)) continue;
 					var pair = Tuple.Create(a, c);
 					now.Add(pair);
-					if (!contacts.Contains(pair) && known.Contains(a) && known.Contains(c)) events.Add(() => Enter(a, c, relative));
+					if (!contacts.Contains(pair) && known.Contains(a) && known.Contains(c)) events.Add(() => Enter(a, c));
 				}
 			foreach (var gone in contacts.Where(p => !now.Contains(p) && (p.Item1.isTrigger || p.Item2.isTrigger)).ToList())
 				events.Add(() => Exit(gone.Item1, gone.Item2));
@@ -230,13 +219,13 @@ namespace UnityEngine
 			return Math.Abs(d.x) <= h.x && Math.Abs(d.y) <= h.y && Math.Abs(d.z) <= h.z;
 		}
 
-		private static void Enter(Collider a, Collider c, Vector3 relative)
+		private static void Enter(Collider a, Collider c)
 		{
 			bool trigger = a.isTrigger || c.isTrigger;
 			foreach (MonoBehaviour m in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-				if (trigger) Player.Call(m, "OnTriggerEnter", c); else Player.Call(m, "OnCollisionEnter", new Collision { collider = c, relativeVelocity = relative });
+				if (trigger) Player.Call(m, "OnTriggerEnter", c); else Player.Call(m, "OnCollisionEnter", new Collision { collider = c });
 			foreach (MonoBehaviour m in c.gameObject.components.OfType<MonoBehaviour>().ToList())
-				if (trigger) Player.Call(m, "OnTriggerEnter", a); else Player.Call(m, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = -relative });
+				if (trigger) Player.Call(m, "OnTriggerEnter", a); else Player.Call(m, "OnCollisionEnter", new Collision { collider = a });
 		}
 
 		private static void Exit(Collider a, Collider c)

@@ -18,7 +18,6 @@ namespace UnityEngine
 		private static List<string> sceneNames = new List<string>();
 		private static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		private static List<KeyValuePair<string, bool>> pendingLevels = new List<KeyValuePair<string, bool>>();
-		private static bool additive;
 
 		private static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
@@ -55,23 +54,20 @@ namespace UnityEngine
 		}
 
 		// loads a scene at once: what the Host calls to start one
-		public static void LoadScene(string name)
+		public static void LoadScene(string name) { LoadScene(name, false); }
+
+		private static void LoadScene(string name, bool add)
 		{
 			if (!scenes.ContainsKey(name))
 			{
 				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 				return;
 			}
-			if (!additive)
+			if (!add)
 			{
 				foreach (GameObject go in Objects.Where(g => !g.transform.root.gameObject.keepOnLoad))
 					DestroyNow(go);
 				coroutines.RemoveAll(c => c.owner.gameObject.destroyed);
-			}
-			bool add = additive;
-			additive = false;
-			if (!add)
-			{
 				Application.loadedLevelName = name;
 				Application.loadedLevel = sceneNames.IndexOf(name);
 			}
@@ -114,8 +110,7 @@ namespace UnityEngine
 			foreach (var level in pendingLevels.ToList())
 			{
 				pendingLevels.Remove(level);
-				additive = level.Value;
-				LoadScene(level.Key);
+				LoadScene(level.Key, level.Value);
 			}
 		}
 
@@ -197,11 +192,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner)) c.done = true;
-		}
-
 		private static void RunCoroutines()
 		{
 			foreach (Coroutine c in coroutines.ToList())
@@ -279,7 +269,6 @@ namespace UnityEngine
 			map[source] = copy;
 			map[source.transform] = copy.transform;
 			copy.tag = source.tag;
-			copy.layer = source.layer;
 			copy.SetActiveSilently(source.activeSelf);
 			copy.transform.parent = parent;
 			copy.transform.localPosition = source.transform.localPosition;

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		private string current;
-		public int fontSize = 14;
 
 		public string text
 		{
