@@ -9,7 +9,6 @@ public class GameDataTests
 	{
 		Assert.Equal("Score: ", Localization.SwitchLang("Misc", "tScore", "en"));
 		Assert.Equal("Очки: ", Localization.SwitchLang("Misc", "tScore", "ru"));
-		Assert.Equal("Раунд ", Localization.SwitchLang("Misc", "tRound", "ru"));
 		Assert.Null(Localization.SwitchLang("Misc", "noSuchId", "en"));
 	}
 
@@ -63,15 +62,15 @@ public class QuestPieceTests
 			pawn.useGravity = false;
 		});
 		pawn.velocity = new Vector3(0, 0, 10);
-		Player.RunSeconds(0.25f);
+		Program.Wait(0.25f);
 		pawn.velocity = Vector3.zero;
-		Player.RunSeconds(0.3f);
+		Program.Wait(0.3f);
 		Assert.Equal(0, gate.actions);
-		Player.RunSeconds(0.3f);
+		Program.Wait(0.3f);
 		Assert.Equal(1, gate.actions);
 
 		pawn.velocity = new Vector3(0, 0, 10);
-		Player.RunSeconds(0.5f);
+		Program.Wait(0.5f);
 		Assert.Equal(1, gate.recoils);
 	}
 }

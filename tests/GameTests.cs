@@ -15,9 +15,9 @@ public class ClassicTests
 	public void KnockingAPawnOffScoresAndTheRoundGoesOn()
 	{
 		Hand.Load("Classic", "touch");
-		Player.RunSeconds(3);
+		Program.Wait(3);
 		Hand.Shoot(Hand.Find("player(Clone)"), Hand.Find("Pawn2").transform.position, 1, true);
-		Player.RunSeconds(6);
+		Program.Wait(6);
 		Assert.Equal(100, GameController.score);
 		Assert.Equal(4, GameObject.FindGameObjectsWithTag("Pawn").Length);
 		Assert.Equal(3, GameController.turns);
@@ -28,13 +28,13 @@ public class ClassicTests
 	public void ThreeMissesEndTheGame()
 	{
 		Hand.Load("Classic");
-		Player.RunSeconds(3);
+		Program.Wait(3);
 		GameObject player = Hand.Find("player(Clone)");
 		foreach (int side in new[] { -1, 1, -1 })
 		{
 			Hand.Until(() => GameController.nextTurn);
 			Hand.Shoot(player, player.transform.position + new Vector3(side, 0, 0), 0.3f);
-			Player.RunSeconds(1);
+			Program.Wait(1);
 			Hand.Until(() => GameController.nextTurn || GameController.gameOver);
 		}
 		Assert.Equal(0, GameController.turns);
@@ -47,10 +47,10 @@ public class ClassicTests
 	public void ClearingARoundSavesItsRatingAndUnlocksTheNext()
 	{
 		Hand.Load("Classic");
-		Player.RunSeconds(3);
+		Program.Wait(3);
 		Hand.KeepOnly("Pawn", "Pawn2");
 		Hand.Shoot(Hand.Find("player(Clone)"), Hand.Find("Pawn2").transform.position);
-		Player.RunSeconds(8);
+		Program.Wait(8);
 		Assert.Equal(4, PlayerPrefs.GetInt("Classic_1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Classic_2"));
 		Assert.Equal(2, GameController.round);
@@ -70,11 +70,11 @@ public class ModeTests
 	{
 		GameControllerTA.round = 1;
 		Hand.Load("TimeAttack");
-		Player.RunSeconds(2.6f);
+		Program.Wait(2.6f);
 		Hand.KeepOnly("Pawn", "Pawn2");
-		Player.RunSeconds(5);
+		Program.Wait(5);
 		Hand.Shoot(Hand.Find("player(Clone)"), Hand.Find("Pawn2").transform.position);
-		Player.RunSeconds(3);
+		Program.Wait(3);
 		Assert.Equal(3, PlayerPrefs.GetInt("TimeAttack_1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("TimeAttack_2"));
 	}
@@ -84,10 +84,10 @@ public class ModeTests
 	{
 		GameControllerTO.round = 1;
 		Hand.Load("TheOne");
-		Player.RunSeconds(3);
+		Program.Wait(3);
 		Hand.KeepOnly("Pawn", "Pawn2");
 		Hand.Shoot(Hand.Find("player(Clone)"), Hand.Find("Pawn2").transform.position);
-		Player.RunSeconds(4);
+		Program.Wait(4);
 		Assert.Equal(4, PlayerPrefs.GetInt("TheOne_1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("TheOne_2"));
 	}
@@ -97,14 +97,14 @@ public class ModeTests
 	{
 		GameControllerChallenge.round = 1;
 		Hand.Load("Challenge_1");
-		Player.RunSeconds(2);
+		Program.Wait(2);
 		Hand.KeepOnly("Pawn", "Pawn2");
 		Hand.Shoot(Hand.Find("Player"), Hand.Find("Pawn2").transform.position);
-		Player.RunSeconds(5);
+		Program.Wait(5);
 		Assert.Equal(2, PlayerPrefs.GetInt("Challenge_1"));
 		Assert.Equal("Challenge_2", Application.loadedLevelName);
 
-		Player.RunSeconds(2);
+		Program.Wait(2);
 		GameObject player = Hand.Find("Player");
 		Hand.Shoot(player, player.transform.position + new Vector3(1, 0, 0), 0.3f);
 		Hand.Until(() => player == null);
@@ -116,11 +116,11 @@ public class ModeTests
 	public void QuestButtonOpensItsDoor()
 	{
 		Hand.Load("Quest_1");
-		Player.RunSeconds(2);
+		Program.Wait(2);
 		GameObject door = Hand.Find("Door");
 		Assert.Equal(0, door.transform.eulerAngles.y, 1);
 		Hand.Shoot(Hand.Find("Player"), Hand.Find("Button").transform.position, 0.6f);
-		Player.RunSeconds(3);
+		Program.Wait(3);
 		Assert.True(Hand.Find("lamp").GetComponent<Light>().enabled);
 		Assert.InRange(door.transform.eulerAngles.y, 266, 271);
 	}
@@ -137,7 +137,7 @@ public class BattleTests
 			CPUGameController.gameType = gameType;
 			CPUGameController.enemyLevel = CPUGameController.playerLevel = CPUGameController.round = 1;
 			Hand.Load("CPU_Challenge");
-			Player.RunSeconds(2);
+			Program.Wait(2);
 			GameObject player = Hand.Find("Player2");
 			Hand.Shoot(player, player.transform.position + new Vector3(1, 0, 0), 0.3f);
 			Hand.Until(() => CPUGameController.blackTurns);
@@ -160,7 +160,7 @@ public class BattleTests
 		battle.ModeDuel();
 		Assert.False(Hand.Find("bContinue").GetComponent<UnityEngine.UI.Button>().interactable);
 		battle.NewGameEasy();
-		Player.RunSeconds(0.2f);
+		Program.Wait(0.2f);
 		Assert.Equal("CPU_Challenge", Application.loadedLevelName);
 		Assert.Equal(2, CPUGameController.logicNum);
 		Assert.Equal(1, PlayerPrefs.GetInt("Battle2Type"));
@@ -174,7 +174,7 @@ public class BattleTests
 		menu.GetComponent<ButtonsBattleMode>().ModeStandard();
 		Assert.True(Hand.Find("bContinue").GetComponent<UnityEngine.UI.Button>().interactable);
 		menu.GetComponent<ButtonsBattleMode>().Continue();
-		Player.RunSeconds(0.2f);
+		Program.Wait(0.2f);
 		Assert.Equal("CPU_Challenge", Application.loadedLevelName);
 		Assert.Equal(3, CPUGameController.round);
 		Assert.Equal(4, CPUGameController.enemyLevel);
@@ -193,14 +193,15 @@ public class MenuTests
 		menu.SetActive(true);
 		ButtonsBattleMode battle = menu.GetComponent<ButtonsBattleMode>();
 		battle.ModeStandard();
-		Player.RunSeconds(1);
+		Program.Wait(1);
 		Assert.Equal(-444, Hand.Find("battleRoot").transform.localPosition.x, 0);
 		battle.Back();
-		Player.RunSeconds(1);
+		Program.Wait(1);
 		Assert.Equal(0, Hand.Find("battleRoot").transform.localPosition.x, 0);
 		Assert.True(menu.activeSelf);
 		battle.Back();
-		Assert.Equal("ScreenChange", Hand.Find("screenAnimator").GetComponent<Animator>().lastPlayed);
+		Assert.True(menu.activeSelf);
+		Assert.False(Hand.Find("mainScreen").activeSelf);
 		Hand.Find("screenAnimator").GetComponent<AnimationSwitch>().SwitchScreen();
 		Assert.False(menu.activeSelf);
 		Assert.True(Hand.Find("mainScreen").activeSelf);

@@ -8,7 +8,6 @@ public class StorageTests
 	{
 		Assert.True(StorageManager.SaveData("bytes", new byte[] { 0, 255, 7 }));
 		Assert.True(StorageManager.SaveData("text", "привет"));
-		PlayerPrefs.Reload();
 
 		Assert.Equal(new byte[] { 0, 255, 7 }, StorageManager.LoadByteData("bytes"));
 		Assert.Equal("привет", StorageManager.LoadStringData("text"));

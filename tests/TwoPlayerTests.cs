@@ -53,12 +53,12 @@ public class TwoPlayerTests
 		using (HostProcess client = new HostProcess("MP", "--join", "127.0.0.1:25113"))
 		{
 			Start(server, client);
-			int seen = 0;
+			int score = 0;
 			foreach (float x in new[] { 400f, 334f, 466f })
 			{
 				server.Shoot(x, x == 400 ? 132 : 158.6f, 0, -48);
 				server.Send("wait 7");
-				seen = server.WaitFor("t1Score: P1: ", seen + 1);
+				server.WaitFor("t1Score: P1: " + (score += 100));
 			}
 			server.WaitFor("tRound: Round 2");
 			client.WaitFor("tRound: Round 2");

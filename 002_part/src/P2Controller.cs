@@ -11,22 +11,15 @@ public class P2Controller : MonoBehaviour
 	public bool isMove;
 	public bool wasCounted = false;
 	Transform radar;
-	bool playerCounted = false;
 	bool wasFault = false;
-	bool destroy = false;
-	bool dumbCounted = false;
-	bool enemyCalc = false;
 	float forceX;
 	float forceY;
 	float forceZ;
 	float volume;
-	Quaternion startRotation;
-	MPController gController;
 
 	void Start ()
 	{
 		radar = transform.Find ("/Radar");
-		gController = (MPController)Camera.main.GetComponent (typeof(MPController));
 		if (PlayerPrefs.GetInt ("FX_OFF") == 1)
 			GetComponent<AudioSource> ().mute = true;
 	}

@@ -11,23 +11,16 @@ public class P2ControllerBT : MonoBehaviour
 	public bool isMove;
 	public bool wasCounted = false;
 	Transform radar;
-	bool playerCounted = false;
 	bool wasFault = false;
-	bool destroy = false;
-	bool dumbCounted = false;
-	bool enemyCalc = false;
 	float forceX;
 	float forceY;
 	float forceZ;
 	float volume;
-	Quaternion startRotation;
 	bool mainServer;
-	MPControllerBluetooth gController;
 
 	void Start ()
 	{
 		radar = transform.Find ("/Radar");
-		gController = (MPControllerBluetooth)Camera.main.GetComponent (typeof(MPControllerBluetooth));
 		if (PlayerPrefs.GetInt ("FX_OFF") == 1)
 			GetComponent<AudioSource> ().mute = true;
 		if (Network.isServer) {

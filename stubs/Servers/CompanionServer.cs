@@ -17,7 +17,6 @@ namespace Servers
 		public int SearchPort = 9050, ReplyPort = 9051, TcpPort = 25565;
 		public TcpPixMessage.ClipboardInfo Clipboard;
 		public readonly Dictionary<uint, TcpPixMessage.MacroInfo> Macros = new Dictionary<uint, TcpPixMessage.MacroInfo>();
-		public readonly List<string> Log = new List<string>();
 
 		private UdpClient udp;
 		private TcpListener tcp;
@@ -169,7 +168,6 @@ namespace Servers
 
 		private void Print(string line)
 		{
-			lock (Log) Log.Add(line);
 			Console.WriteLine("[companion] " + line);
 		}
 	}

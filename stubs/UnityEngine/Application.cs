@@ -8,8 +8,8 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum LogType { Error, Assert, Warning, Log, Exception }
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum LogType { Error, Log, Exception }
+	public enum RuntimePlatform { OSXEditor, WindowsEditor, Android, LinuxPlayer }
 	public enum SystemLanguage { English, Russian }
 
 	public static class Application
@@ -85,9 +85,6 @@ namespace UnityEngine
 				return values;
 			}
 		}
-
-		// forgets what was read, so that the file is read again (as a new run would)
-		public static void Reload() { values = null; }
 
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
 		public static void SetString(string key, string value) { Set(key, value); }
@@ -166,7 +163,7 @@ namespace UnityEngine
 		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) {}
 	}
 
-	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+	public enum AndroidActivityIndicatorStyle { Small = 2 }
 
 	public class AndroidJavaObject : IDisposable
 	{

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RenderingPath { UsePlayerSettings, VertexLit, Forward, DeferredLighting, DeferredShading }
+	public enum RenderingPath { Forward, DeferredLighting }
 
 	// a perspective camera looking along its transform's forward (the Host sets it looking straight down)
 	public class Camera : Behaviour
@@ -49,13 +49,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Escape, Space, Menu }
+	public enum KeyCode { Escape, Space, Menu }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -86,7 +85,6 @@ namespace UnityEngine
 		public static void SetTouch(Vector2 position, TouchPhase phase)
 		{
 			Touch t = touches.Count > 0 ? touches[0] : new Touch();
-			t.deltaPosition = touches.Count > 0 ? position - t.position : new Vector2(0, 0);
 			t.position = position;
 			t.phase = phase;
 			touches.Clear();
@@ -103,7 +101,6 @@ namespace UnityEngine
 			{
 				Touch t = touches[i];
 				t.phase = TouchPhase.Stationary;
-				t.deltaPosition = new Vector2(0, 0);
 				touches[i] = t;
 			}
 		}
@@ -151,9 +148,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public string lastPlayed { get; private set; }
-
-		public void Play(string stateName) { lastPlayed = stateName; }
+		public void Play(string stateName) {}
 	}
 
 	public class ParticleSystem : Component
@@ -163,11 +158,10 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Color color = Color.white;
 		public Vector2 mainTextureOffset;
 		public Texture mainTexture;
 
-		public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") color = value; }
+		public void SetColor(string propertyName, Color value) {}
 	}
 
 	public class Renderer : Component
@@ -175,11 +169,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		private Material ownMaterial;
 
-		public Material material
-		{
-			get { return ownMaterial ?? (ownMaterial = new Material()); }
-			set { ownMaterial = value; }
-		}
+		public Material material { get { return ownMaterial ?? (ownMaterial = new Material()); } }
 	}
 
 	public class Light : Behaviour {}

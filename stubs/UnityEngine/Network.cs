@@ -1,6 +1,6 @@
 // Stand-in for Unity's old networking between two Host processes on this machine: a server and one
 // client over TCP on 127.0.0.1. NetworkView.RPC calls the method of that name on the same view on
-// All / Others / the Server; Network.Instantiate and Network.Destroy reach the other side (prefab by name);
+// All / Others; Network.Instantiate and Network.Destroy reach the other side (prefab by name);
 // the server sends the client the moves of each observed view. Messages are handled at the end of a frame.
 using System;
 using System.Collections.Concurrent;
@@ -13,8 +13,8 @@ using System.Threading;
 
 namespace UnityEngine
 {
-	public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
-	public enum NetworkConnectionError { NoError = 0, CreateSocketOrThreadFailure = -2, ConnectionFailed = 15 }
+	public enum RPCMode { Others, All, AllBuffered }
+	public enum NetworkConnectionError { NoError = 0, ConnectionFailed = 15 }
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public class RPCAttribute : Attribute {}
@@ -40,10 +40,9 @@ namespace UnityEngine
 
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
-			if (mode == RPCMode.All || mode == RPCMode.AllBuffered || (mode == RPCMode.Server && Network.isServer))
+			if (mode == RPCMode.All || mode == RPCMode.AllBuffered)
 				Network.CallLocal(this, name, args);
-			if (mode != RPCMode.Server || !Network.isServer)
-				Network.Send(1, w => { w.Write(ID); w.Write(name); w.Write(args.Length); foreach (object a in args) Network.WriteArg(w, a); });
+			Network.Send(1, w => { w.Write(ID); w.Write(name); w.Write(args.Length); foreach (object a in args) Network.WriteArg(w, a); });
 		}
 	}
 

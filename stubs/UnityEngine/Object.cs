@@ -23,13 +23,10 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0); }
-		public static void Destroy(Object obj, float t) { if (obj != null) Player.QueueDestroy(obj, Time.time + t); }
+		public static void Destroy(Object obj) { if (obj != null) Player.QueueDestroy(obj, Time.time); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -107,9 +104,6 @@ namespace UnityEngine
 				Transform t = root.transform.Find(string.Join("/", path.Skip(1)));
 				return t == null ? null : t.gameObject;
 			}
-			if (name.Contains("/"))
-				return Player.Objects.Where(g => g.activeInHierarchy).Select(g => g.transform.Find(name.Substring(name.IndexOf('/') + 1)))
-					.Where(t => t != null && t.parent.name == name.Substring(0, name.IndexOf('/'))).Select(t => t.gameObject).FirstOrDefault();
 			return Player.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -134,7 +128,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -161,9 +154,7 @@ namespace UnityEngine
 		internal bool done;
 	}
 
-	public class YieldInstruction {}
-
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }

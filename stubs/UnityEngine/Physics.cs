@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Impulse }
 
 	public class Rigidbody : Component
 	{
@@ -16,7 +16,6 @@ namespace UnityEngine
 		public float mass = 1;
 		public float drag;
 		public bool useGravity = true;
-		public bool isKinematic;
 		// below this speed a body comes to rest: its velocity becomes exactly zero
 		public float sleepVelocity = 0.15f;
 
@@ -25,9 +24,7 @@ namespace UnityEngine
 			switch (mode)
 			{
 				case ForceMode.Impulse: velocity += force / mass; break;
-				case ForceMode.VelocityChange: velocity += force; break;
 				case ForceMode.Force: velocity += force * Time.fixedDeltaTime / mass; break;
-				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
 			}
 		}
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -36,11 +33,9 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
-		public Vector3 center;
 		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 
-		internal Vector3 WorldCenter { get { return transform.position + transform.rotation * Vector3.Scale(center, transform.localScale); } }
+		internal Vector3 WorldCenter { get { return transform.position; } }
 		internal virtual Vector3 Closest(Vector3 p) { return WorldCenter; }
 		internal virtual float? RayHit(Ray ray) { return null; }
 	}
@@ -118,14 +113,13 @@ namespace UnityEngine
 		// colliders already simulated: one that starts out touching another has not entered it
 		private static HashSet<Collider> known = new HashSet<Collider>();
 
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.MaxValue); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+		public static bool Raycast(Ray ray, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
 			foreach (Collider c in Colliders())
 			{
 				float? t = c.RayHit(ray);
-				if (t.HasValue && t.Value <= maxDistance && (hit.collider == null || t.Value < hit.distance))
+				if (t.HasValue && (hit.collider == null || t.Value < hit.distance))
 					hit = new RaycastHit { collider = c, distance = t.Value };
 			}
 			return hit.collider != null;
@@ -133,13 +127,13 @@ namespace UnityEngine
 
 		private static List<Collider> Colliders()
 		{
-			return Player.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
+			return Player.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => !c.destroyed).ToList();
 		}
 
 		private static Rigidbody Body(Collider c)
 		{
 			Rigidbody b = c.attachedRigidbody;
-			return b != null && !b.isKinematic ? b : null;
+			return b;
 		}
 
 		internal static void Simulate()

@@ -114,12 +114,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void RunSeconds(float seconds)
-		{
-			for (float t = 0; t < seconds - 1e-4f; t += Time.deltaTime)
-				RunFrame();
-		}
-
 		public static void Quit()
 		{
 			foreach (MonoBehaviour b in Behaviours())
@@ -249,18 +243,18 @@ namespace UnityEngine
 		}
 
 		// Instantiate: a deep copy of the object's hierarchy, references inside it pointing at the copies
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			GameObject source = (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject copy = CopyTree(source, map, null);
 			copy.name = source.name + "(Clone)";
 			foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)))
 				FixReferences(pair.Value, map);
-			if (position.HasValue) copy.transform.position = position.Value;
-			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
 			AwakeTree(copy);
-			return original is GameObject ? copy : (Object)map[original];
+			return copy;
 		}
 
 		private static GameObject CopyTree(GameObject source, Dictionary<object, object> map, Transform parent)
@@ -280,7 +274,6 @@ namespace UnityEngine
 				cc.gameObject = copy;
 				MonoBehaviour b = cc as MonoBehaviour;
 				if (b != null) { b.awoken = false; b.started = false; }
-				if (cc is ICloneState) ((ICloneState)cc).OnCloned();
 				copy.components.Add(cc);
 				map[c] = cc;
 			}
@@ -298,11 +291,5 @@ namespace UnityEngine
 					if (v != null && map.ContainsKey(v)) f.SetValue(component, map[v]);
 				}
 		}
-	}
-
-	// engine components whose own state must not be shared with the original after Instantiate
-	internal interface ICloneState
-	{
-		void OnCloned();
 	}
 }
