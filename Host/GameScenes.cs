@@ -10,8 +10,8 @@ using UnityEngine.UI;
 
 public static class GameScenes
 {
-	// "mouse" or "touch": which script Classic's camera carries
-	public static string InputDevice = "mouse";
+	// --input: "touch" gives Classic's camera HighlightSelect (else TouchPawn); "mouse" adds HighlightSelectMouse in the two-player scenes
+	public static string InputDevice;
 	private static List<GameObject> built = new List<GameObject>();
 
 	public static void Register()
@@ -20,11 +20,11 @@ public static class GameScenes
 		Player.RegisterScene("Loading", () => Build(() => On(Obj("Loading", null, typeof(LoadingLevel)))));
 		Player.RegisterScene("Tutorial", () => Build(() => Ui("Tutorial")));
 		Player.RegisterScene("Classic", () => Build(() => Classic(typeof(GameController), InputDevice == "touch" ? typeof(HighlightSelect) : typeof(TouchPawn),
-			typeof(PawnControlPlayer), typeof(PawnControlEnemy), "tScore", "tAttempts", "tRestart", "tRound", "tFault", "tCombo", "tNextTurn", "tGreat", "tGameOver")));
+			typeof(PawnControlPlayer), typeof(PawnControlEnemy), 3, "tScore", "tAttempts", "tRestart", "tRound", "tFault", "tCombo", "tNextTurn", "tGreat", "tGameOver")));
 		Player.RegisterScene("TimeAttack", () => Build(() => Classic(typeof(GameControllerTA), typeof(HighlightSelectTA),
-			typeof(PawnControlPlayerTA), typeof(PawnControlEnemyTA), "tTimer", "tRound", "tAttempts", "tGreat", "tGameOver", "t1st", "t2nd")));
+			typeof(PawnControlPlayerTA), typeof(PawnControlEnemyTA), 3, "tTimer", "tRound", "tAttempts", "tGreat", "tGameOver", "t1st", "t2nd")));
 		Player.RegisterScene("TheOne", () => Build(() => Classic(typeof(GameControllerTO), typeof(HighlightSelectTO),
-			typeof(PawnControlPlayerTO), typeof(PawnControlEnemyTO), "tScore", "tRestart", "tRound", "tAttempts", "tCombo", "tNextTurn", "tGreat", "tGameOver", "pause", "t1st", "t2nd", "t3rd")));
+			typeof(PawnControlPlayerTO), typeof(PawnControlEnemyTO), 1, "tScore", "tRestart", "tRound", "tAttempts", "tCombo", "tNextTurn", "tGreat", "tGameOver", "pause", "t1st", "t2nd", "t3rd")));
 		for (int i = 1; i <= 12; i++)
 		{
 			int level = i;
@@ -103,11 +103,14 @@ public static class GameScenes
 		Player.Prefab(Obj("FX", "FX", typeof(ParticleSystem), typeof(AudioSource)));
 	}
 
-	private static void Classic(Type controller, Type input, Type playerScript, Type enemyScript, params string[] ui)
+	// the player's pawns (Player1 ..) stand in a row, the middle one at (0, 0.5, -6)
+	private static void Classic(Type controller, Type input, Type playerScript, Type enemyScript, int pawns, params string[] ui)
 	{
 		Board();
 		foreach (string name in ui.Concat(new[] { "particleFX", "starsFX" })) Ui(name);
-		Player.Prefab(At(Pawn("player", "Player", playerScript), 0, 0.5f, -6));
+		GameObject player = Obj("player", null);
+		for (int i = 1; i <= pawns; i++) At(Pawn("Player" + i, "Player", playerScript), 3 * (i - (pawns + 1) / 2), 0.5f, -6, player.transform);
+		Player.Prefab(player);
 		GameObject blacks = Obj("blacks", null);
 		for (int i = 1; i <= 5; i++) Pawn("Pawn" + i, "Pawn", enemyScript, blacks.transform);
 		Player.Prefab(blacks);
@@ -124,6 +127,7 @@ public static class GameScenes
 
 	private static void Challenge(int level)
 	{
+		GameControllerChallenge.round = level;
 		GameObject player = At(Pawn("Player", "Player", typeof(PawnControlPlayerChallenge)), 0, 0.5f, -6);
 		Board(player.transform);
 		Puzzle(level, typeof(PawnControlEnemyChallenges));
@@ -134,6 +138,7 @@ public static class GameScenes
 	// a baffle, a third one ending the round, and the flag that must not be hit
 	private static void Quest(int level)
 	{
+		GameControllerAdv.round = level;
 		Board();
 		At(Pawn("Player", "Player", typeof(PawnControlPlayerAdv)), 0, 0.5f, -6);
 		Puzzle(level, typeof(PawnControlEnemyAdv));
@@ -141,7 +146,8 @@ public static class GameScenes
 		Piece("Gates", typeof(aGates), 6, 6);
 		Piece("Baffle", typeof(aBaffle), 0, 7);
 		Piece("EndRound", typeof(aEndRound), 0, -7.5f);
-		Trigger("Button", typeof(aButton), "Door", -6, -3).GetComponent<aButton>().lamp = On(Obj("lamp", null, typeof(Light))).GetComponent<Light>();
+		Trigger("Button", typeof(aButton), "Door", -6, -3);
+		On(Obj("lamp", null, typeof(Light))).GetComponent<Light>().enabled = false;
 		Trigger("Target", typeof(aTarget), "Gates", 6, -3);
 		Trigger("BaffleTarget", typeof(aTarget), "Baffle", 6, 0);
 		Trigger("EndTarget", typeof(aTarget), "EndRound", -6, 0);

@@ -1,6 +1,7 @@
 // Stands in for the Unity player: loads the scene that the first argument names, runs frames,
 // and reads commands from standard input: what a player's hand does, wait N, show, quit,
-// and the scene's own commands. Option: --input touch|mouse (the script Classic's camera carries).
+// and the scene's own commands. Options: --input touch|mouse (which script reads the hand: GameScenes.InputDevice),
+// --serve PORT, --join HOST:PORT (the two-player scenes).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -112,13 +113,18 @@ public static class Program
 		return s == "true" || s == "false" ? (object)(s == "true") : s;
 	}
 
-	// what a UI button or an animation event calls: a method of the object's scripts, or SetActive
+	// what a UI button or an animation event calls: a method (by its number of arguments) of the object's scripts
+	// or, on a button, of the script its click is wired to; or SetActive. A button that is not interactable does nothing.
 	private static void Click(string name, string method, object[] args)
 	{
 		GameObject go = Player.Objects.FirstOrDefault(g => g.name == name);
 		if (go == null) { Console.WriteLine("no object " + name); return; }
+		Button button = go.GetComponent<Button>();
+		if (button != null && !button.interactable) { Console.WriteLine(name + " is not interactable"); return; }
 		if (method == "SetActive") { go.SetActive((bool)args[0]); return; }
-		MonoBehaviour b = go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method) != null);
+		Func<MonoBehaviour, bool> has = c => c.GetType().GetMethods().Any(m => m.Name == method && m.GetParameters().Length == args.Length);
+		MonoBehaviour b = go.GetComponents<MonoBehaviour>().FirstOrDefault(has)
+			?? (button == null ? null : Player.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).FirstOrDefault(has));
 		if (b == null) { Console.WriteLine("no method " + method + " on " + name); return; }
 		Player.Call(b, method, args);
 	}
@@ -132,7 +138,7 @@ public static class Program
 		}
 	}
 
-	// each active object: name, tag, world and screen position; each UI text; what OnGUI drew
+	// each active object: name, tag, world and screen position, rotation, what it shows or plays; what OnGUI drew
 	private static void Show()
 	{
 		Camera cam = Camera.main;
@@ -141,11 +147,25 @@ public static class Program
 			string line = "[object] " + go.name + " (" + go.tag + ") at " + go.transform.position;
 			if (cam != null && go.GetComponent<Collider>() != null) line += " screen " + cam.WorldToScreenPoint(go.transform.position);
 			Text text = go.GetComponent<Text>();
-			if (text != null && text.text != null) line += " text \"" + text.text + "\"" + (text.enabled ? "" : " (hidden)");
+			if (text != null && text.text != null) line += " text \"" + text.text + "\"";
+			if (text != null && !text.enabled) line += " (hidden)";
+			TextMesh mesh = go.GetComponent<TextMesh>();
+			if (mesh != null && mesh.text != null) line += " text \"" + mesh.text + "\"";
 			Renderer renderer = go.GetComponent<Renderer>();
 			if (go.GetComponent<StarController>() != null) line += renderer.enabled ? " shown" : " hidden";
+			GUITexture gui = go.GetComponent<GUITexture>();
+			Texture texture = gui != null ? gui.texture : renderer != null ? renderer.material.mainTexture : null;
+			if (texture != null) line += " texture " + texture.name;
 			Image image = go.GetComponent<Image>();
 			if (image != null && image.sprite != null) line += " sprite " + image.sprite.name + (image.enabled ? "" : " (hidden)");
+			if (image != null && image.overrideSprite != null) line += " overrideSprite " + image.overrideSprite.name;
+			Light light = go.GetComponent<Light>();
+			if (light != null) line += light.enabled ? " light on" : " light off";
+			AudioSource audio = go.GetComponent<AudioSource>();
+			if (audio != null) line += (audio.isPlaying ? " playing" : "") + (audio.mute ? " muted" : "");
+			Button button = go.GetComponent<Button>();
+			if (button != null && !button.interactable) line += " not interactable";
+			if (go.transform.eulerAngles != Vector3.zero) line += " turned " + go.transform.eulerAngles;
 			Console.WriteLine(line);
 		}
 		foreach (string drawn in GUI.Drawn)

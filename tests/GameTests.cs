@@ -16,7 +16,7 @@ public class ClassicTests
 	{
 		Hand.Load("Classic", "touch");
 		Program.Wait(3);
-		Hand.Shoot(Hand.Find("player(Clone)"), Hand.Find("Pawn2").transform.position, 1, true);
+		Hand.Shoot(Hand.Find("Player2"), Hand.Find("Pawn2").transform.position, 1, true);
 		Program.Wait(6);
 		Assert.Equal(100, GameController.score);
 		Assert.Equal(4, GameObject.FindGameObjectsWithTag("Pawn").Length);
@@ -29,7 +29,7 @@ public class ClassicTests
 	{
 		Hand.Load("Classic");
 		Program.Wait(3);
-		GameObject player = Hand.Find("player(Clone)");
+		GameObject player = Hand.Find("Player2");
 		foreach (int side in new[] { -1, 1, -1 })
 		{
 			Hand.Until(() => GameController.nextTurn);
@@ -44,12 +44,27 @@ public class ClassicTests
 	}
 
 	[Fact]
+	public void AfterThePlayersOwnPawnFallsAnotherOnePlaysOn()
+	{
+		Hand.Load("Classic", "touch");
+		Program.Wait(3);
+		GameObject middle = Hand.Find("Player2");
+		Hand.Shoot(middle, middle.transform.position - new Vector3(0, 0, 1), 1, true);
+		Program.Wait(8);
+		Assert.Equal(2, GameController.turns);
+		Hand.Shoot(Hand.Find("Player1"), Hand.Find("Pawn3").transform.position, 1, true);
+		Program.Wait(6);
+		Assert.Equal(100, GameController.score);
+		Assert.False(GameController.gameOver);
+	}
+
+	[Fact]
 	public void ClearingARoundSavesItsRatingAndUnlocksTheNext()
 	{
 		Hand.Load("Classic");
 		Program.Wait(3);
 		Hand.KeepOnly("Pawn", "Pawn2");
-		Hand.Shoot(Hand.Find("player(Clone)"), Hand.Find("Pawn2").transform.position);
+		Hand.Shoot(Hand.Find("Player2"), Hand.Find("Pawn2").transform.position);
 		Program.Wait(8);
 		Assert.Equal(4, PlayerPrefs.GetInt("Classic_1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Classic_2"));
@@ -73,7 +88,7 @@ public class ModeTests
 		Program.Wait(2.6f);
 		Hand.KeepOnly("Pawn", "Pawn2");
 		Program.Wait(5);
-		Hand.Shoot(Hand.Find("player(Clone)"), Hand.Find("Pawn2").transform.position);
+		Hand.Shoot(Hand.Find("Player2"), Hand.Find("Pawn2").transform.position);
 		Program.Wait(3);
 		Assert.Equal(3, PlayerPrefs.GetInt("TimeAttack_1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("TimeAttack_2"));
@@ -86,7 +101,7 @@ public class ModeTests
 		Hand.Load("TheOne");
 		Program.Wait(3);
 		Hand.KeepOnly("Pawn", "Pawn2");
-		Hand.Shoot(Hand.Find("player(Clone)"), Hand.Find("Pawn2").transform.position);
+		Hand.Shoot(Hand.Find("Player1"), Hand.Find("Pawn2").transform.position);
 		Program.Wait(4);
 		Assert.Equal(4, PlayerPrefs.GetInt("TheOne_1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("TheOne_2"));
@@ -96,20 +111,20 @@ public class ModeTests
 	public void ChallengeClearedInOneTurnLeadsOnAndAMissReloadsIt()
 	{
 		GameControllerChallenge.round = 1;
-		Hand.Load("Challenge_1");
+		Hand.Load("Challenge_6");
 		Program.Wait(2);
 		Hand.KeepOnly("Pawn", "Pawn2");
 		Hand.Shoot(Hand.Find("Player"), Hand.Find("Pawn2").transform.position);
 		Program.Wait(5);
-		Assert.Equal(2, PlayerPrefs.GetInt("Challenge_1"));
-		Assert.Equal("Challenge_2", Application.loadedLevelName);
+		Assert.Equal(2, PlayerPrefs.GetInt("Challenge_6"));
+		Assert.Equal("Challenge_7", Application.loadedLevelName);
 
 		Program.Wait(2);
 		GameObject player = Hand.Find("Player");
 		Hand.Shoot(player, player.transform.position + new Vector3(1, 0, 0), 0.3f);
 		Hand.Until(() => player == null);
-		Assert.Equal("Challenge_2", Application.loadedLevelName);
-		Assert.Equal(1, PlayerPrefs.GetInt("Challenge_2"));
+		Assert.Equal("Challenge_7", Application.loadedLevelName);
+		Assert.Equal(1, PlayerPrefs.GetInt("Challenge_7"));
 	}
 
 	[Fact]
@@ -119,10 +134,29 @@ public class ModeTests
 		Program.Wait(2);
 		GameObject door = Hand.Find("Door");
 		Assert.Equal(0, door.transform.eulerAngles.y, 1);
+		Assert.False(Hand.Find("lamp").GetComponent<Light>().enabled);
 		Hand.Shoot(Hand.Find("Player"), Hand.Find("Button").transform.position, 0.6f);
 		Program.Wait(3);
 		Assert.True(Hand.Find("lamp").GetComponent<Light>().enabled);
 		Assert.InRange(door.transform.eulerAngles.y, 266, 271);
+	}
+
+	[Fact]
+	public void ClosedDoorStopsAPawnAndTheOpenedOneLetsItThrough()
+	{
+		Hand.Load("Quest_1");
+		Program.Wait(2);
+		GameObject pawn = Hand.Find("Pawn3");
+		Func<float> sendAtTheDoor = () => {
+			pawn.transform.position = new Vector3(-5, 0.5f, 3);
+			pawn.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 3);
+			Program.Wait(3);
+			return pawn.transform.position.z;
+		};
+		Assert.InRange(sendAtTheDoor(), 5, 5.5f);
+		Hand.Find("Door").GetComponent<aDoor>().Action();
+		Program.Wait(1);
+		Assert.InRange(sendAtTheDoor(), 6.5f, 8);
 	}
 }
 

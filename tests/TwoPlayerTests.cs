@@ -46,11 +46,13 @@ public class TwoPlayerTests
 		}
 	}
 
-	[Fact]
-	public void WinningALevelMovesTheStarsOnBothSides()
+	[Theory]
+	[InlineData("MP", "25113")]
+	[InlineData("MPBluetooth", "25116")]
+	public void WinningALevelNamesPlayerOneAndMovesTheStarsOnBothSides(string scene, string port)
 	{
-		using (HostProcess server = new HostProcess("MP", "--serve", "25113"))
-		using (HostProcess client = new HostProcess("MP", "--join", "127.0.0.1:25113"))
+		using (HostProcess server = new HostProcess(scene, "--serve", port))
+		using (HostProcess client = new HostProcess(scene, "--join", "127.0.0.1:" + port))
 		{
 			Start(server, client);
 			int score = 0;
@@ -60,6 +62,8 @@ public class TwoPlayerTests
 				server.Send("wait 7");
 				server.WaitFor("t1Score: P1: " + (score += 100));
 			}
+			server.WaitFor("tGreat: Player 1 wins");
+			client.WaitFor("tGreat: Player 1 wins");
 			server.WaitFor("tRound: Round 2");
 			client.WaitFor("tRound: Round 2");
 			server.Send("show");
@@ -97,7 +101,6 @@ public class TwoPlayerTests
 			Assert.Empty(server.Show("tDisconnect"));
 			client.Send("quit");
 			server.Send("wait 1");
-			server.WaitFor("[network] the other side left");
 			Assert.Single(server.Show("tDisconnect"));
 		}
 	}

@@ -581,7 +581,7 @@ public class MPControllerBluetooth : MonoBehaviour
 			ObserveP1();
 			p1Turn = false;
 			startGame = false;
-			tGreat.text = player2Win;
+			tGreat.text = player1Win;
 			tGreat.GetComponent<Animator>().Play("DrawAnimation");
 			tGreat.GetComponent<AudioSource>().Play();
 			starsFX.Play();
@@ -596,7 +596,7 @@ public class MPControllerBluetooth : MonoBehaviour
 			ObserveP2();
 			p1Turn = false;
 			startGame = false;
-			tGreat.text = player1Win;
+			tGreat.text = player2Win;
 			tGreat.GetComponent<Animator>().Play("DrawAnimation");
 			tGreat.GetComponent<AudioSource>().Play();
 			starsFX.Play();

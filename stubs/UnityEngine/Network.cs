@@ -106,16 +106,18 @@ namespace UnityEngine
 				while (true) inbox.Enqueue(reader.ReadBytes(reader.ReadInt32()));
 			}
 			catch (Exception e) when (e is IOException || e is ObjectDisposedException) {}
-			inbox.Enqueue(new byte[0]);
+			// the other side left (not this side's own Disconnect)
+			if (s == stream) inbox.Enqueue(new byte[0]);
 		}
 
 		public static void SetSendingEnabled(int group, bool enabled) {}
 		public static void Disconnect() { Disconnect(200); }
 		public static void Disconnect(int timeout)
 		{
-			if (stream != null) stream.Socket.Close();
-			if (listener != null) listener.Stop();
+			NetworkStream s = stream;
 			stream = null;
+			if (s != null) s.Socket.Close();
+			if (listener != null) listener.Stop();
 			listener = null;
 			isServer = isClient = false;
 		}

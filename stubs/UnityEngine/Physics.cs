@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics: Rigidbody, sphere and box colliders, contacts reported once on entering
 // (OnCollisionEnter on both sides, OnTriggerEnter/Exit for triggers; not for what starts out touching), equal-mass sphere hits that pass
 // the motion on, resting on boxes, damping that ends in an exact zero, gravity, and Physics.Raycast.
-// Boxes are axis-aligned (their rotation is not taken into account).
+// Boxes turn with their object (a box against a box is compared axis-aligned).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,21 +65,22 @@ namespace UnityEngine
 		public Vector3 size = Vector3.one;
 
 		internal Vector3 Half { get { Vector3 s = Vector3.Scale(size, transform.localScale) / 2; return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)); } }
+		// a world point in the box's own frame, from its center
+		private Vector3 Local(Vector3 p) { return Quaternion.Inverse(transform.rotation) * (p - WorldCenter); }
 		internal override Vector3 Closest(Vector3 p)
 		{
-			Vector3 c = WorldCenter, h = Half;
-			return new Vector3(Mathf.Clamp(p.x, c.x - h.x, c.x + h.x), Mathf.Clamp(p.y, c.y - h.y, c.y + h.y), Mathf.Clamp(p.z, c.z - h.z, c.z + h.z));
+			Vector3 l = Local(p), h = Half;
+			return WorldCenter + transform.rotation * new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z));
 		}
 		internal override float? RayHit(Ray ray)
 		{
-			Vector3 c = WorldCenter, h = Half;
+			Vector3 h = Half, lo = Local(ray.origin), ld = Quaternion.Inverse(transform.rotation) * ray.direction;
 			float tMin = 0, tMax = float.MaxValue;
-			float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
-			float[] lo = { c.x - h.x, c.y - h.y, c.z - h.z }, hi = { c.x + h.x, c.y + h.y, c.z + h.z };
+			float[] o = { lo.x, lo.y, lo.z }, d = { ld.x, ld.y, ld.z }, e = { h.x, h.y, h.z };
 			for (int i = 0; i < 3; i++)
 			{
-				if (Math.Abs(d[i]) < 1e-8f) { if (o[i] < lo[i] || o[i] > hi[i]) return null; continue; }
-				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+				if (Math.Abs(d[i]) < 1e-8f) { if (Math.Abs(o[i]) > e[i]) return null; continue; }
+				float t1 = (-e[i] - o[i]) / d[i], t2 = (e[i] - o[i]) / d[i];
 				tMin = Math.Max(tMin, Math.Min(t1, t2));
 				tMax = Math.Min(tMax, Math.Max(t1, t2));
 			}
@@ -109,7 +110,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		private static HashSet<Tuple<Collider, Collider>> contacts = new HashSet<Tuple<Collider, Collider>>();
+		internal static HashSet<Tuple<Collider, Collider>> contacts = new HashSet<Tuple<Collider, Collider>>();
 		// colliders already simulated: one that starts out touching another has not entered it
 		private static HashSet<Collider> known = new HashSet<Collider>();
 

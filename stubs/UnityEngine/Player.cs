@@ -68,6 +68,7 @@ namespace UnityEngine
 				foreach (GameObject go in Objects.Where(g => !g.transform.root.gameObject.keepOnLoad))
 					DestroyNow(go);
 				coroutines.RemoveAll(c => c.owner.gameObject.destroyed);
+				Physics.contacts.Clear();
 				Application.loadedLevelName = name;
 				Application.loadedLevel = sceneNames.IndexOf(name);
 			}
@@ -150,7 +151,7 @@ namespace UnityEngine
 
 		internal static object Invoke(MonoBehaviour b, string name, params object[] args)
 		{
-			MethodInfo m = FindMethod(b.GetType(), name);
+			MethodInfo m = FindMethod(b.GetType(), name, args.Length);
 			if (m == null) return null;
 			try
 			{
@@ -164,14 +165,15 @@ namespace UnityEngine
 			}
 		}
 
-		private static MethodInfo FindMethod(Type type, string name)
+		// the overload taking as many arguments as are given, else the one taking fewest
+		private static MethodInfo FindMethod(Type type, string name, int count)
 		{
-			string key = type.FullName + "." + name;
+			string key = type.FullName + "." + name + "/" + count;
 			MethodInfo m;
 			if (methods.TryGetValue(key, out m)) return m;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(x => x.Name == name).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+					.Where(x => x.Name == name).OrderBy(x => x.GetParameters().Length != count).ThenBy(x => x.GetParameters().Length).FirstOrDefault();
 			methods[key] = m;
 			return m;
 		}
