@@ -131,17 +131,11 @@ namespace UnityEngine
 			return Player.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => !c.destroyed).ToList();
 		}
 
-		private static Rigidbody Body(Collider c)
-		{
-			Rigidbody b = c.attachedRigidbody;
-			return b;
-		}
-
 		internal static void Simulate()
 		{
 			float dt = Time.fixedDeltaTime;
 			List<Collider> all = Colliders();
-			foreach (Rigidbody b in all.Select(Body).Where(b => b != null).Distinct())
+			foreach (Rigidbody b in all.Select(c => c.attachedRigidbody).Where(b => b != null).Distinct())
 			{
 				if (b.useGravity) b.velocity += gravity * dt;
 				b.transform.position += b.velocity * dt;
@@ -152,7 +146,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], c = all[j];
-					if (a.gameObject == c.gameObject || (Body(a) == null && Body(c) == null)) continue;
+					if (a.gameObject == c.gameObject || (a.attachedRigidbody == null && c.attachedRigidbody == null)) continue;
 					if (!Touch(a, c, !a.isTrigger && !c.isTrigger)) continue;
 					var pair = Tuple.Create(a, c);
 					now.Add(pair);
@@ -162,7 +156,7 @@ namespace UnityEngine
 				events.Add(() => Exit(gone.Item1, gone.Item2));
 			contacts = now;
 			known = new HashSet<Collider>(all);
-			foreach (Rigidbody b in all.Select(Body).Where(b => b != null).Distinct())
+			foreach (Rigidbody b in all.Select(c => c.attachedRigidbody).Where(b => b != null).Distinct())
 			{
 				b.velocity = b.velocity * (1f / (1f + b.drag * dt));
 				if (b.velocity.magnitude < b.sleepVelocity) b.velocity = Vector3.zero;
@@ -185,7 +179,7 @@ namespace UnityEngine
 			if (dist > r + 0.01f) return false;
 			if (!solid) return true;
 			Vector3 n = dist > 1e-5f ? d / dist : Vector3.up;
-			Rigidbody ba = Body(sa), bc = Body(c);
+			Rigidbody ba = sa.attachedRigidbody, bc = c.attachedRigidbody;
 			float push = r - dist;
 			if (push > 0)
 			{
