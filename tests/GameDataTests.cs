@@ -20,7 +20,16 @@ public class GameDataTests
 			for (int i = 1; i <= 5; i++) new GameObject("Pawn" + i);
 			prefab = Player.Prefab(new GameObject("P1Prefab"));
 		});
-		SetCoordsXML.SetCoordsFromXML(3);
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+		try
+		{
+			SetCoordsXML.SetCoordsFromXML(3);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 		Assert.Equal(new Vector3(1.41f, 0.5f, 5.63f), GameObject.Find("Pawn1").transform.position);
 		Assert.Equal(new Vector3(3.89f, 0.5f, 1.78f), GameObject.Find("Pawn5").transform.position);
 
@@ -41,6 +50,21 @@ public class QuestPieceTests
 		public void Action() { actions++; }
 		public void Action(float p) { actions++; }
 		public void Recoil() { recoils++; }
+	}
+
+	[Fact]
+	public void LeftBaffleTurnsToItsNegativeAngleAndStops()
+	{
+		aBaffle baffle = null;
+		Engine.Load(() => {
+			GameObject go = new GameObject("Baffle");
+			go.transform.eulerAngles = new Vector3(90, 0, 0);
+			baffle = go.AddComponent<aBaffle>();
+			baffle.leftRotate = true;
+		});
+		baffle.Action();
+		Program.Wait(1);
+		Assert.Equal(315, baffle.transform.eulerAngles.y, 1);
 	}
 
 	[Fact]

@@ -108,23 +108,44 @@ public class ModeTests
 	}
 
 	[Fact]
-	public void ChallengeClearedInOneTurnLeadsOnAndAMissReloadsIt()
+	public void ChallengeClearedAfterAMissLeadsOnAndAMissOnTheLastTurnReloadsIt()
 	{
 		GameControllerChallenge.round = 1;
 		Hand.Load("Challenge_6");
 		Program.Wait(2);
+		GameObject player = Hand.Find("Player");
+		Hand.Shoot(player, player.transform.position + new Vector3(1, 0, 0), 0.3f);
+		Hand.Until(() => GameControllerChallenge.turns == 2 && player.GetComponent<Rigidbody>().velocity == Vector3.zero);
 		Hand.KeepOnly("Pawn", "Pawn2");
-		Hand.Shoot(Hand.Find("Player"), Hand.Find("Pawn2").transform.position);
-		Program.Wait(5);
+		Hand.Shoot(player, Hand.Find("Pawn2").transform.position);
+		Hand.Until(() => Application.loadedLevelName == "Challenge_7");
 		Assert.Equal(2, PlayerPrefs.GetInt("Challenge_6"));
-		Assert.Equal("Challenge_7", Application.loadedLevelName);
 
 		Program.Wait(2);
-		GameObject player = Hand.Find("Player");
+		player = Hand.Find("Player");
 		Hand.Shoot(player, player.transform.position + new Vector3(1, 0, 0), 0.3f);
 		Hand.Until(() => player == null);
 		Assert.Equal("Challenge_7", Application.loadedLevelName);
 		Assert.Equal(1, PlayerPrefs.GetInt("Challenge_7"));
+	}
+
+	[Theory]
+	[InlineData("Quest_1", 2.5f)]
+	[InlineData("Challenge_1", 3f)]
+	public void PullIsMeasuredFromThePressWhileTheMouseStaysOverThePawn(string scene, float fullPull)
+	{
+		Hand.Load(scene);
+		Program.Wait(2);
+		Vector3 from = Hand.Find("Player").transform.position;
+		foreach (float back in new[] { 0, 0.4f, 2.2f })
+		{
+			Input.mousePosition = Camera.main.WorldToScreenPoint(from - new Vector3(0, 0, back));
+			Input.SetMouseButton(0, true);
+			Player.RunFrame();
+		}
+		Assert.Equal(fullPull, Hand.Find("Radar").transform.localScale.x, 3);
+		Input.SetMouseButton(0, false);
+		Player.RunFrame();
 	}
 
 	[Fact]
@@ -184,6 +205,25 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void LosingTheLastRoundEndsTheGameAndEscapeLeadsToTheMenu()
+	{
+		CPUGameController.logicNum = CPUGameController.gameType = 1;
+		CPUGameController.enemyLevel = CPUGameController.round = 1;
+		CPUGameController.playerLevel = 10;
+		Hand.Load("CPU_Challenge");
+		Program.Wait(2);
+		Hand.KeepOnly("Player", "Player2");
+		GameObject player = Hand.Find("Player2");
+		Hand.Shoot(player, player.transform.position - new Vector3(0, 0, 1));
+		Hand.Until(() => CPUGameController.endGame);
+		Assert.True(Hand.Find("tGameOver").activeSelf);
+		Input.PressKey(KeyCode.Escape);
+		Player.RunFrame();
+		Player.RunFrame();
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void NewGameAndContinueGoThroughLoading()
 	{
 		PlayerPrefs.DeleteAll();
@@ -207,6 +247,9 @@ public class BattleTests
 		menu.SetActive(true);
 		menu.GetComponent<ButtonsBattleMode>().ModeStandard();
 		Assert.True(Hand.Find("bContinue").GetComponent<UnityEngine.UI.Button>().interactable);
+		menu.GetComponent<ButtonsBattleMode>().ModeDuel();
+		Assert.False(Hand.Find("bContinue").GetComponent<UnityEngine.UI.Button>().interactable);
+		menu.GetComponent<ButtonsBattleMode>().ModeStandard();
 		menu.GetComponent<ButtonsBattleMode>().Continue();
 		Program.Wait(0.2f);
 		Assert.Equal("CPU_Challenge", Application.loadedLevelName);

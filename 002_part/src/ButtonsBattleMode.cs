@@ -18,10 +18,7 @@ public class ButtonsBattleMode : MonoBehaviour
 	{
 		tStandard.SetActive(true);
 		tDuel.SetActive(false);
-		if (PlayerPrefs.GetInt("Battle1Round") > 1)
-		{
-			bContinue.interactable = true;
-		}
+		bContinue.interactable = PlayerPrefs.GetInt("Battle1Round") > 1;
 		battleMode = 1;
 		StartCoroutine(ScrollRight());
 	}
@@ -30,10 +27,7 @@ public class ButtonsBattleMode : MonoBehaviour
 	{
 		tStandard.SetActive(false);
 		tDuel.SetActive(true);
-		if (PlayerPrefs.GetInt("Battle2Round") > 1)
-		{
-			bContinue.interactable = true;
-		}
+		bContinue.interactable = PlayerPrefs.GetInt("Battle2Round") > 1;
 		battleMode = 2;
 		StartCoroutine(ScrollRight());
 	}

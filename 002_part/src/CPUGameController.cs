@@ -598,8 +598,6 @@ public class CPUGameController : MonoBehaviour
 		nextTurn = false;
 
 		tRestart.SetActive(false);
-
-		enabled = false;
 	}
 
 	public virtual IEnumerator EndGame()

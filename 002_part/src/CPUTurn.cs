@@ -117,10 +117,10 @@ public class CPUTurn : MonoBehaviour
 			}
 		}
 		blueIndex = UnityEngine.Random.Range(0, bluePawns.Length);
-		Vector3 tempVector = bluePawns[(int)blueIndex].transform.position - blackPawns[(int)blackIndex].transform.position;
-		fVector = tempVector.normalized;
 		if (blackPawns.Length > 0 && bluePawns.Length > 0)
 		{
+			Vector3 tempVector = bluePawns[(int)blueIndex].transform.position - blackPawns[(int)blackIndex].transform.position;
+			fVector = tempVector.normalized;
 			float forceX = fVector.x <= 0 ? -fVector.x : fVector.x;
 			float forceZ = fVector.z <= 0 ? -fVector.z : fVector.z;
 			float volume = forceX <= forceZ ? forceZ : forceX;

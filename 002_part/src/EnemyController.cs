@@ -89,7 +89,14 @@ public class EnemyController : MonoBehaviour
 		}
 
 		if (collision.gameObject.name == "Enemy(Clone)")
+		{
+			if (wasCounted && !isTable)
+			{
+				CPUGameController.moveCount--;
+				CPUGameController.startCalc = true;
+			}
 			Destroy(gameObject);
+		}
 	}
 
 	void Update()

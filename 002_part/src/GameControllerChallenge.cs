@@ -100,6 +100,7 @@ public class GameControllerChallenge : MonoBehaviour
 	public virtual IEnumerator Calc()
 	{
 		pawns = GameObject.FindGameObjectsWithTag("Pawn");
+		fault = false;
 		if(!collide)
 		fault = true;
 		commonCount = pawns.Length;

@@ -200,7 +200,7 @@ public class GameControllerTA : MonoBehaviour
 
 			tAttempts.overrideSprite = tAttempt3;
 			time = 0;
-			tTimer.text = "Time : 0";
+			tTimer.text = timeString + " 0";
 			UnityEngine.Object.Destroy(goPlayer.gameObject);
 			goPlayer = (GameObject)Instantiate(player, this.player.transform.position, Quaternion.identity);
 			goPlayer.SetActive(true);

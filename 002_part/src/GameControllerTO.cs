@@ -96,7 +96,7 @@ public class GameControllerTO : MonoBehaviour
 		nextTurn = true;
 		startGame = true;
         maxCombo = 0;
-		tRound.enabled = false;
+		tRound.enabled = true;
 		tRound.text = startString;
 		tNextTurn.text = turnCount.ToString();
 		tNextTurn.GetComponent<Animation>().Play();

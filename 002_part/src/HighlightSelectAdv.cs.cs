@@ -37,7 +37,7 @@ public class HighlightSelectAdv : MonoBehaviour {
 			RaycastHit hit = new RaycastHit();
 			Physics.Raycast(GetComponent<Camera>().ScreenPointToRay(Input.mousePosition),out hit);	
 			Collider col = hit.collider;
-			if (GameControllerAdv.nextTurn && col != null && col.tag=="Player") {			
+			if (GameControllerAdv.nextTurn && !selected && col != null && col.tag=="Player") {			
 					Vector3 radarPos = radar.position;
 					radarPos.x = col.transform.position.x;
 					radarPos.z = col.transform.position.z;

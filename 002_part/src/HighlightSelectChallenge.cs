@@ -55,7 +55,7 @@ public partial class HighlightSelectChallenge : MonoBehaviour
 				RaycastHit hit = new RaycastHit();
 				Physics.Raycast(GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out hit);
 				Collider col = hit.collider;
-				if(GameControllerChallenge.nextTurn && col.tag == "Player"){
+				if(GameControllerChallenge.nextTurn && !selected && col != null && col.tag == "Player"){
 					radar.position= new Vector3(col.transform.position.x,radar.position.y,radar.position.z);
 					radar.position=  new Vector3(radar.position.x,radar.position.y,col.transform.position.z);
 					

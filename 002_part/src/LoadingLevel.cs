@@ -4,7 +4,7 @@ using System.Collections;
 [System.Serializable]
 public class LoadingLevel : MonoBehaviour
 {
-	public virtual void Update()
+	public virtual void Start()
 	{
 		StartCoroutine("Load");
 	}

@@ -18,10 +18,14 @@ public class Localization : MonoBehaviour
 				{
 					while (reader.Read())
 					{
+						if (reader.NodeType == XmlNodeType.EndElement && reader.Name == "group")
+							break;
 						if (reader.Name == "string" && reader.GetAttribute("id") == (item))
 						{
 							while (reader.Read())
 							{
+								if (reader.NodeType == XmlNodeType.EndElement && reader.Name == "string")
+									break;
 								if (reader.Name == "text" && reader.GetAttribute("lang") == (lang))
 								{
 									text = reader.ReadString();

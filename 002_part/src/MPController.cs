@@ -255,7 +255,6 @@ public class MPController : MonoBehaviour
 				
 		if (p2Array.Length <= 0 && p1Array.Length <= 0) {
 			draw = true;
-			p1Turn = false;
 			startGame = false;
 			GetComponent<NetworkView>().RPC ("PlayAnimation", RPCMode.All, 1);
 			int lead = 1;
@@ -263,6 +262,7 @@ public class MPController : MonoBehaviour
 				lead = 2;
 			if (p2Turn == true)
 				lead = 1;
+			p1Turn = false;
 			GetComponent<NetworkView>().RPC ("EndRound", RPCMode.All, lead);	
 			
 			isCalc = false;
@@ -492,6 +492,7 @@ public class MPController : MonoBehaviour
 	void NextLevel (int player, int rank)
 	{
 		if (player == 2) {
+			p2Level = rank;
 			if (p2Level > 10) {
 				if (Network.isServer)
 					GetComponent<NetworkView>().RPC ("EndGame", RPCMode.All);
@@ -514,6 +515,7 @@ public class MPController : MonoBehaviour
 			}
 		}
 		if (player == 1) {
+			p1Level = rank;
 			if (p1Level > 10) {
 				if (Network.isServer)
 					GetComponent<NetworkView>().RPC ("EndGame", RPCMode.All);

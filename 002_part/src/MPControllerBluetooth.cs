@@ -354,7 +354,6 @@ public class MPControllerBluetooth : MonoBehaviour
 		if (p2Length <= 0 && p1Length <= 0)
 		{
 			draw = true;
-			p1Turn = false;
 			startGame = false;
 			GetComponent<NetworkView>().RPC("PlayAnimation", RPCMode.All, 1);
 			int num = 1;
@@ -366,6 +365,7 @@ public class MPControllerBluetooth : MonoBehaviour
 			{
 				num = 1;
 			}
+			p1Turn = false;
 			if (Network.isServer)
 			{
 				GetComponent<NetworkView>().RPC("EndRound", RPCMode.All, num);
@@ -571,6 +571,8 @@ public class MPControllerBluetooth : MonoBehaviour
 	[RPC]
 	public virtual void NextLevel(int player, int rank)
 	{
+		if (player == 2) p2Level = rank;
+		if (player == 1) p1Level = rank;
 		if (p2Level > 10 || p1Level > 10)
 		{
 			GetComponent<NetworkView>().RPC("EndGame", RPCMode.All);

@@ -60,6 +60,7 @@ public class MPHighlightSelectMouse : MonoBehaviour {
 					radar.position = new Vector3(radar.position.x, radar.position.y, objHit.transform.position.z);
 					
 					MPController.pawnSelected = true;
+					selected = true;
 					
 					screenSpace = Camera.main.WorldToScreenPoint(objHit.transform.position);
 					vView = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenSpace.z));

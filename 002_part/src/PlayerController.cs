@@ -92,7 +92,14 @@ public class PlayerController : MonoBehaviour
 			}
 		}
 		if (collision.gameObject.name == "Enemy(Clone)")
+		{
+			if (wasCounted && !isTable)
+			{
+				CPUGameController.pMoveCount--;
+				CPUGameController.startCalc = true;
+			}
 			Destroy(gameObject);
+		}
 	}
 
 	void Update()

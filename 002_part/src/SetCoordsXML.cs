@@ -28,11 +28,11 @@ public class SetCoordsXML : MonoBehaviour
 						}
 						obj = GameObject.Find(name + numBt);
 						att = reader.GetAttribute("x");
-						coords.x = float.Parse(att);
+						coords.x = float.Parse(att, System.Globalization.CultureInfo.InvariantCulture);
 						att = reader.GetAttribute("y");
-						coords.y = float.Parse(att);
+						coords.y = float.Parse(att, System.Globalization.CultureInfo.InvariantCulture);
 						att = reader.GetAttribute("z");
-						coords.z = float.Parse(att);
+						coords.z = float.Parse(att, System.Globalization.CultureInfo.InvariantCulture);
 						obj.transform.position = coords;
 						numBt = numBt + 1;
 					}
@@ -64,11 +64,11 @@ public class SetCoordsXML : MonoBehaviour
 						}
 						obj = GameObject.Find("Pawn" + numBt);
 						att = reader.GetAttribute("x");
-						coords.x = float.Parse(att);
+						coords.x = float.Parse(att, System.Globalization.CultureInfo.InvariantCulture);
 						att = reader.GetAttribute("y");
-						coords.y = float.Parse(att);
+						coords.y = float.Parse(att, System.Globalization.CultureInfo.InvariantCulture);
 						att = reader.GetAttribute("z");
-						coords.z = float.Parse(att);
+						coords.z = float.Parse(att, System.Globalization.CultureInfo.InvariantCulture);
 						obj.transform.position = coords;
 						numBt = numBt + 1;
 					}
@@ -99,11 +99,11 @@ public class SetCoordsXML : MonoBehaviour
 							break;
 						}
 						att = reader.GetAttribute("x");
-						coords.x = float.Parse(att);
+						coords.x = float.Parse(att, System.Globalization.CultureInfo.InvariantCulture);
 						att = reader.GetAttribute("y");
-						coords.y = float.Parse(att);
+						coords.y = float.Parse(att, System.Globalization.CultureInfo.InvariantCulture);
 						att = reader.GetAttribute("z");
-						coords.z = float.Parse(att);
+						coords.z = float.Parse(att, System.Globalization.CultureInfo.InvariantCulture);
 						obj = Network.Instantiate(prefab, coords, Quaternion.identity, 0) as GameObject;
 						obj.transform.eulerAngles = new Vector3(-90, 0, 0);
 						obj.tag = name;

@@ -57,7 +57,7 @@ public class TouchPawn : MonoBehaviour {
 			
 			// condição para setar a bola selecionada, a esfera espelho, setar o raio do centro da tela - verificar o "Radar/Radar.js"
 			if(!selected && GameController.nextTurn) {
-				if(selection.tag == "Player"){
+				if(selection != null && selection.tag == "Player"){
 					radar.position = new Vector3(selection.transform.position.x, radar.position.y, radar.position.z);
 					radar.position = new Vector3(radar.position.x, radar.position.y, selection.transform.position.z);
 					

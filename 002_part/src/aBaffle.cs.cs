@@ -32,14 +32,14 @@ public class aBaffle : MonoBehaviour, IButton {
 	}
 
 	public IEnumerator RotateRight(float sign) {
-		while (transform.eulerAngles.y<rightAngle) {
+		while (Mathf.DeltaAngle(0, transform.eulerAngles.y)<rightAngle) {
 			transform.Rotate(new Vector3(0, 0, 3*sign));
 			yield return null;
 		}
 	}
 	
 	public IEnumerator RotateLeft(float sign) {
-		while (transform.eulerAngles.y>leftAngle) {
+		while (Mathf.DeltaAngle(0, transform.eulerAngles.y)>leftAngle) {
 			transform.Rotate(new Vector3(0, 0, -3*sign));
 			yield return null;
 		}

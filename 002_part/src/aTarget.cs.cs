@@ -36,7 +36,7 @@ public class aTarget : MonoBehaviour {
 	
 	public IEnumerator CheckStay() {
 	yield return new WaitForSeconds(0.5f);
-	if (stay)	{
+	if (stay && !played)	{
 	played = true;
 	if (@params != 0)
 	control.GetComponent<IButton>().Action(@params);
