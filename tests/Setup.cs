@@ -13,7 +13,7 @@ static class Setup
 	[ModuleInitializer]
 	internal static void Init()
 	{
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + WebPort);
+		Environment.SetEnvironmentVariable("https_proxy", "http://127.0.0.1:" + WebPort);
 		Net.ProtobufUdp.ProtobufUdpBroadcaster.BroadcastAddress = System.Net.IPAddress.Loopback;
 		Net.ProtobufUdp.ProtobufUdpBroadcaster.WifiBroadcastAddress = System.Net.IPAddress.Loopback;
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));

@@ -15,6 +15,10 @@ public class MobileLogger : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy(){
+		UnityEngine.Application.RegisterLogCallback(null);
+	}
+
 	void OnGUI () {
 		myLog = GUI.TextArea(new Rect(Screen.width-50, 30, 50, Screen.height-10),myLog);
 	}

@@ -7,12 +7,12 @@ using UnityEngine;
 
 public static class RemoteApiServer {
 
-	static string apiUrl = "http://keyboardtool.example/DynamicKeyboard/api/";
+	static string apiUrl = "https://keyboardtool.example/DynamicKeyboard/api/";
 	static string email = AndroidAccountManager.GetAndroidAccount();
 	static string authKey = CalculateMD5Hash("SALT_PREFIX_PLACEHOLDER"+email+"SALT_SUFFIX_PLACEHOLDER");
  
 	static RemoteApiServer() {
-		apiUrl = apiUrl +"?login=" + email +
+		apiUrl = apiUrl +"?login=" + Uri.EscapeDataString(email) +
 				 "&auth_key=" + authKey +
 				 "&act=";
 	
@@ -25,7 +25,7 @@ public static class RemoteApiServer {
 	}
 
 	public static SimpleJSON.JSONNode GetLayouts( string appName ) {
-		var url = apiUrl +"getLayouts2" + "&appName="+appName;
+		var url = apiUrl +"getLayouts2" + "&appName="+Uri.EscapeDataString(appName);
 		var str = GETRequest (url);
 		Debug.Log ("getLayouts2&appName=" + appName);
 		var data = SimpleJSON.JSON.Parse (str);
@@ -56,7 +56,7 @@ public static class RemoteApiServer {
 		try{
 			WebRequest req = WebRequest.Create(Url);
 			req.Timeout = 3000;
-			WebResponse resp = req.GetResponse();
+			using WebResponse resp = req.GetResponse();
 			Stream ReceiveStream = resp.GetResponseStream();
 			StreamReader sr = new StreamReader(ReceiveStream);
 			string ret = sr.ReadToEnd();

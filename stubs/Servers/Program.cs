@@ -1,5 +1,5 @@
 // Stand-in servers for the remote-control client: the PC companion (UDP 9050/9051, TCP 25565) and the web API
-// (HTTP proxy on 127.0.0.1, port 8780 or the first argument). Typed commands push the companion's side:
+// (HTTPS proxy on 127.0.0.1, port 8780 or the first argument). Typed commands push the companion's side:
 //   layout NAME TEXT | clipboard add ID TEXT | clipboard remove ID | macro add ID NAME COMMAND | macro remove ID | macro list | quit
 using System;
 using PixEngine.Network.Proto;
