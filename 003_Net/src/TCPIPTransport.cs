@@ -101,8 +101,11 @@ class TCPIPTransport : ITransport
 			// Wait for connect.
 			bool res = connectDone.WaitOne(connectionTimeout);
 			
-			if (!res)
+			if (!res || !handler.Connected)
+			{
+				handler.Close();
 				throw new System.ApplicationException("Failed to connect to server");
+			}
 			
 			socket = handler;
 
@@ -192,6 +195,7 @@ class TCPIPTransport : ITransport
 		catch (Exception e)
 		{
 			Console.WriteLine(e.ToString());
+			connectDone.Set();
 		}
 	}
 	
@@ -268,7 +272,15 @@ class TCPIPTransport : ITransport
 	{
 		SendState sendState = (SendState)ar.AsyncState;
 		SocketError errorSocket;
-		int bytesSent = sendState.Handler.EndSend(ar, out errorSocket);
+		int bytesSent = 0;
+		try
+		{
+			bytesSent = sendState.Handler.EndSend(ar, out errorSocket);
+		}
+		catch (ObjectDisposedException)
+		{
+			errorSocket = SocketError.OperationAborted;
+		}
 		if (errorSocket != SocketError.Success)
 		{
 			sendState.Handler.Close();

@@ -20,10 +20,16 @@ namespace Net.ProtobufUdp
             nmessage.Request = UdpPixMessage.RequestType.SearchingServers;
             byte[] data = UdpPixMessage.SerializeToBytes(nmessage);
 
-            s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
-            s.SendTo(data, localEP);
-            s.SendTo(data, localWifiEP);
-            s.Close();
+            try
+            {
+                s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, 1);
+                s.SendTo(data, localEP);
+                s.SendTo(data, localWifiEP);
+            }
+            finally
+            {
+                s.Close();
+            }
         }
 
         public static void SendData(string host, int port, UdpPixMessage message)
@@ -39,8 +45,14 @@ namespace Net.ProtobufUdp
 
             byte[] data = UdpPixMessage.SerializeToBytes(message);
 
-            s.SendTo(data, localEP);
-            s.Close();
+            try
+            {
+                s.SendTo(data, localEP);
+            }
+            finally
+            {
+                s.Close();
+            }
         }
     }
 }
