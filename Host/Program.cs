@@ -50,7 +50,7 @@ public static class Program
 			{
 				if (!Command(w) && !SceneCommands(w)) Console.WriteLine("unknown command: " + line);
 			}
-			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is OverflowException || e is InvalidCastException)
 			{
 				Console.WriteLine("bad command: " + line);
 			}
