@@ -138,14 +138,9 @@ public class ModeTests
 		Program.Wait(2);
 		Vector3 from = Hand.Find("Player").transform.position;
 		foreach (float back in new[] { 0, 0.4f, 2.2f })
-		{
-			Input.mousePosition = Camera.main.WorldToScreenPoint(from - new Vector3(0, 0, back));
-			Input.SetMouseButton(0, true);
-			Player.RunFrame();
-		}
+			Hand.Put(Camera.main.WorldToScreenPoint(from - new Vector3(0, 0, back)), false, TouchPhase.Moved, true);
 		Assert.Equal(fullPull, Hand.Find("Radar").transform.localScale.x, 3);
-		Input.SetMouseButton(0, false);
-		Player.RunFrame();
+		Hand.Put(Camera.main.WorldToScreenPoint(from - new Vector3(0, 0, 2.2f)), false, TouchPhase.Ended, false);
 	}
 
 	[Fact]

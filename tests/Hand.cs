@@ -45,7 +45,7 @@ static class Hand
 		Put(cam.WorldToScreenPoint(pull), touch, TouchPhase.Ended, false);
 	}
 
-	private static void Put(Vector3 screen, bool touch, TouchPhase phase, bool held)
+	public static void Put(Vector3 screen, bool touch, TouchPhase phase, bool held)
 	{
 		if (touch) Input.SetTouch(new Vector2(screen.x, screen.y), phase);
 		else
