@@ -74,7 +74,7 @@ namespace Servers
 					new Thread(() => Serve(stream)) { IsBackground = true }.Start();
 				}
 			}
-			catch (Exception e) when (e is SocketException || e is ObjectDisposedException) {}
+			catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException) {}
 		}
 
 		private void Serve(NetworkStream stream)

@@ -103,7 +103,7 @@ namespace Servers
 					}
 				}
 			}
-			catch (Exception e) when (e is SocketException || e is ObjectDisposedException) {}
+			catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException) {}
 		}
 
 		// "GET /DynamicKeyboard/api/?login=..&act=.. HTTP/1.1"

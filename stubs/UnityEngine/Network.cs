@@ -61,13 +61,13 @@ namespace UnityEngine
 
 		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
 		{
-			listener = new TcpListener(IPAddress.Loopback, listenPort);
+			TcpListener server = listener = new TcpListener(IPAddress.Loopback, listenPort);
 			listener.Start();
 			isServer = true;
 			new Thread(() =>
 			{
-				try { Attach(listener.AcceptTcpClient()); }
-				catch (Exception e) when (e is SocketException || e is ObjectDisposedException) {}
+				try { Attach(server.AcceptTcpClient()); }
+				catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException) {}
 			}) { IsBackground = true }.Start();
 			Console.WriteLine("[network] server on 127.0.0.1:" + listenPort);
 			return NetworkConnectionError.NoError;
