@@ -147,11 +147,11 @@ public class CPUHighlightSelect : MonoBehaviour
 				radar.GetComponent<Renderer>().material.SetColor("_Color", new Color(1.0f, 1.0f, 1.0f));
 				float x = ((float)scale - 2) * Mathf.Sin(0.017453292f * radar.eulerAngles.y);
 				float y = ((float)scale - 2) * Mathf.Cos(0.017453292f * radar.eulerAngles.y);
-				Vector3 mx = new Vector3(-x, 0.0f, -y);
+				Vector3 direction = new Vector3(-x, 0.0f, -y);
 				CPUGameController.moveCount = 0;
-				pawnObj.GetComponent<Rigidbody>().AddForce(mx * 130.0f, ForceMode.Impulse);
-				float forceX = mx.x <= 0 ? -mx.x : mx.x;
-				float forceZ = mx.z <= 0 ? -mx.z : mx.z;
+				pawnObj.GetComponent<Rigidbody>().AddForce(direction * 130.0f, ForceMode.Impulse);
+				float forceX = direction.x <= 0 ? -direction.x : direction.x;
+				float forceZ = direction.z <= 0 ? -direction.z : direction.z;
 				float volume = forceX <= forceZ ? forceZ : forceX;
 				pawnObj.GetComponent<AudioSource>().volume = volume;
 				radar.GetComponent<AudioSource>().volume = volume;

@@ -85,10 +85,10 @@ public class HighlightSelectAdv : MonoBehaviour {
 			
 			float AbsX = forwardAds.x <= 0 ? -forwardAds.x : forwardAds.x;
 			float AbsZ = forwardAds.z <= 0 ? -forwardAds.z : forwardAds.z;
-			float vA = AbsX <= AbsZ ? AbsZ : AbsX;
+			float volume = AbsX <= AbsZ ? AbsZ : AbsX;
 						
-			pawnObj.GetComponent<AudioSource>().volume = vA;
-			radar.GetComponent<AudioSource>().volume = vA;
+			pawnObj.GetComponent<AudioSource>().volume = volume;
+			radar.GetComponent<AudioSource>().volume = volume;
 			
 			radar.GetComponent<AudioSource>().Play();
 			pawnObj.GetComponent<AudioSource>().Play();	

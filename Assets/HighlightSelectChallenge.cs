@@ -109,12 +109,12 @@ public partial class HighlightSelectChallenge : MonoBehaviour
 					radar.GetComponent<Renderer>().material.SetColor("_Color", new Color(1, 1, 1));
 					float x = (scale - 2) * Mathf.Sin(0.0174532924F * radar.eulerAngles.y);
 					float y = (scale - 2) * Mathf.Cos(0.0174532924F * radar.eulerAngles.y);
-					Vector3 vector = new Vector3(-x,0, -y);
+					Vector3 direction = new Vector3(-x,0, -y);
 					
-					pawnObj.GetComponent<Rigidbody>().AddForce(vector*130, ForceMode.Impulse);
+					pawnObj.GetComponent<Rigidbody>().AddForce(direction*130, ForceMode.Impulse);
 					
-					float forceX = (vector.x <= 0 ? -(vector.x) : vector.x);
-					float forceZ = (vector.z <= 0 ? -(vector.z) : vector.z);
+					float forceX = (direction.x <= 0 ? -(direction.x) : direction.x);
+					float forceZ = (direction.z <= 0 ? -(direction.z) : direction.z);
 					float volume = (forceX <= forceZ ? forceZ : forceX);  
 					
 					pawnObj.GetComponent<AudioSource>().volume = volume;

@@ -115,11 +115,11 @@ public class HighlightSelectMouse : MonoBehaviour
 				_y = (scale - 2) * Mathf.Cos(0.0174532924f * radar.eulerAngles.y);
 				Vector3 direction = new Vector3(-_x, 0, -_y);
 				pawnObj.GetComponent<Rigidbody>().AddForce(direction * 130, ForceMode.Impulse);
-				float _val1 = direction.x <= 0 ? -direction.x : direction.x;
-				float _val2 = direction.z <= 0 ? -direction.z : direction.z;
-				float _maxValue = _val1 <= _val2 ? _val2 : _val1;
-				pawnObj.GetComponent<AudioSource>().volume = _maxValue;
-				radar.GetComponent<AudioSource>().volume = _maxValue;
+				float forceX = direction.x <= 0 ? -direction.x : direction.x;
+				float forceZ = direction.z <= 0 ? -direction.z : direction.z;
+				float volume = forceX <= forceZ ? forceZ : forceX;
+				pawnObj.GetComponent<AudioSource>().volume = volume;
+				radar.GetComponent<AudioSource>().volume = volume;
 				radar.GetComponent<AudioSource>().Play();
 				pawnObj.GetComponent<AudioSource>().Play();
 			}

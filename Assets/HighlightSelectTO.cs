@@ -98,10 +98,10 @@ public class HighlightSelectTO : MonoBehaviour
                 radar.GetComponent<Renderer>().material.SetColor("_Color", new Color(1, 1, 1));
                 float x = (scale - 2) * Mathf.Sin((Mathf.Deg2Rad * radar.eulerAngles.y));
                 float y = (scale - 2) * Mathf.Cos((Mathf.Deg2Rad * radar.eulerAngles.y));
-                Vector3 z = new Vector3(-x, 0, -y);
-                pawnObj.GetComponent<Rigidbody>().AddForce(z * 130, ForceMode.Impulse);
-                float absX = z.x <= 0 ? -z.x : z.x;
-                float absZ = z.z <= 0 ? -z.z : z.z;
+                Vector3 direction = new Vector3(-x, 0, -y);
+                pawnObj.GetComponent<Rigidbody>().AddForce(direction * 130, ForceMode.Impulse);
+                float absX = direction.x <= 0 ? -direction.x : direction.x;
+                float absZ = direction.z <= 0 ? -direction.z : direction.z;
                 float hitVolume = absX <= absZ ? absZ : absX;
                 pawnObj.GetComponent<AudioSource>().volume = hitVolume;
                 radar.GetComponent<AudioSource>().volume = hitVolume;

@@ -356,19 +356,19 @@ public class MPControllerBluetooth : MonoBehaviour
 			draw = true;
 			startGame = false;
 			GetComponent<NetworkView>().RPC("PlayAnimation", RPCMode.All, 1);
-			int num = 1;
+			int lead = 1;
 			if (p1Turn)
 			{
-				num = 2;
+				lead = 2;
 			}
 			if (p2Turn)
 			{
-				num = 1;
+				lead = 1;
 			}
 			p1Turn = false;
 			if (Network.isServer)
 			{
-				GetComponent<NetworkView>().RPC("EndRound", RPCMode.All, num);
+				GetComponent<NetworkView>().RPC("EndRound", RPCMode.All, lead);
 			}
 			isCalc = false;
 			startCalc = false;
@@ -377,13 +377,12 @@ public class MPControllerBluetooth : MonoBehaviour
 		{
 			if (p1Length > 0 && p2Length > 0 && !draw)
 			{
-				int num;
+				int randTex;
 				if (!p1F && p1Turn)
 				{
-					num = UnityEngine.Random.Range(0, 4);
-					float y = 0.2f * num;
+					randTex = UnityEngine.Random.Range(0, 4);
 					Vector2 mainTextureOffset = tNextTurn.GetComponent<Renderer>().material.mainTextureOffset;
-					mainTextureOffset.y = y;
+					mainTextureOffset.y = 0.2f * randTex;
 					tNextTurn.GetComponent<Renderer>().material.mainTextureOffset = mainTextureOffset;
 					particleFX.GetComponent<ParticleSystem>().Play();
 					tNextTurn.GetComponent<Animation>().Play();
@@ -399,11 +398,10 @@ public class MPControllerBluetooth : MonoBehaviour
 				}
 				else if (!p2F && p2Turn)
 				{
-					num = UnityEngine.Random.Range(0, 4);
-					float y2 = 0.2f * num;
-					Vector2 mainTextureOffset3 = tNextTurn.GetComponent<Renderer>().material.mainTextureOffset;
-					mainTextureOffset3.y = y2;
-					tNextTurn.GetComponent<Renderer>().material.mainTextureOffset = mainTextureOffset3;
+					randTex = UnityEngine.Random.Range(0, 4);
+					Vector2 mainTextureOffset = tNextTurn.GetComponent<Renderer>().material.mainTextureOffset;
+					mainTextureOffset.y = 0.2f * randTex;
+					tNextTurn.GetComponent<Renderer>().material.mainTextureOffset = mainTextureOffset;
 					GetComponent<NetworkView>().RPC("PlayAnimation", RPCMode.Others, 2);
 					p2Collide = false;
 					p1Collide = false;

@@ -137,16 +137,16 @@ public class MPHighlightSelectBluetooth : MonoBehaviour {
             // Push Pawn
             float x = (scale - 2) * Mathf.Sin(0.0174532924F * radar.eulerAngles.y);
             float y = (scale - 2) * Mathf.Cos(0.0174532924F * radar.eulerAngles.y);
-            Vector3 NEW = new Vector3(-x, 0, -y);
+            Vector3 direction = new Vector3(-x, 0, -y);
 			
-			pawnObj.GetComponent<NetworkView>().RPC ("Push", RPCMode.All, NEW * 130);
+			pawnObj.GetComponent<NetworkView>().RPC ("Push", RPCMode.All, direction * 130);
 			
-            float Bx = NEW.x <= 0 ? -NEW.x : NEW.x;
-            float Bz = NEW.z <= 0 ? -NEW.z : NEW.z;
-            float maxVday = Bx <= Bz ? Bz : Bx;
+            float forceX = direction.x <= 0 ? -direction.x : direction.x;
+            float forceZ = direction.z <= 0 ? -direction.z : direction.z;
+            float volume = forceX <= forceZ ? forceZ : forceX;
 
-            pawnObj.GetComponent<AudioSource>().volume = maxVday;
-            radar.GetComponent<AudioSource>().volume = maxVday;
+            pawnObj.GetComponent<AudioSource>().volume = volume;
+            radar.GetComponent<AudioSource>().volume = volume;
 
             radar.GetComponent<AudioSource>().Play();
             pawnObj.GetComponent<AudioSource>().Play();

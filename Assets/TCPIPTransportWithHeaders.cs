@@ -64,9 +64,9 @@ class TCPIPTransportWithHeaders : TCPIPTransport
 					readState.Data.Write(readState.Buffer, offset, serverBytesRead);
 					try
 					{
-						var compressedBytes = readState.Data.ToArray();
+						var messageBytes = readState.Data.ToArray();
 
-						IncomingData(compressedBytes);
+						IncomingData(messageBytes);
 					}
 					catch (Exception e)
 					{
@@ -92,8 +92,8 @@ class TCPIPTransportWithHeaders : TCPIPTransport
 					var needed = readState.DataSize - (int)readState.Data.Length;
 					readState.Data.Write(readState.Buffer, offset, needed);
 
-					var compressedMsgBytes = readState.Data.ToArray();
-					IncomingData(compressedMsgBytes);
+					var messageBytes = readState.Data.ToArray();
+					IncomingData(messageBytes);
 					
 					offset += needed;
 					serverBytesRead -= needed;

@@ -197,7 +197,7 @@ public static class GameScenes
 		foreach (string name in new[] { "t1Score", "t2Score", "tRound", "tDisconnect", "tFault", "tCombo", "particleFX", "starsFX", "tNextTurn", "tGreat", "tDraw", "pause" }) Ui(name);
 		foreach (GameObject pawn in new[] { Player.Prefab(Pawn("player1", "Player", p1Script)), Player.Prefab(Pawn("player2", "Enemy", p2Script)) })
 			if (observed) pawn.GetComponent<NetworkView>().observed = pawn.GetComponent<Rigidbody>();
-		On(Obj("ax", null, typeof(ax)));
+		On(Obj("DisconnectButton", null, typeof(DisconnectButton)));
 		Stars();
 		// --input mouse adds HighlightSelectMouse (a local push of a Player pawn, beside MPController's own input)
 		On(InputDevice == "mouse" ? MainCamera(controller, input, typeof(HighlightSelectMouse)) : MainCamera(controller, input));

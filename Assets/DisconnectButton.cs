@@ -3,7 +3,7 @@ using UnityEngine;
 
 
 [Serializable]
-public partial class ax : MonoBehaviour
+public class DisconnectButton : MonoBehaviour
 {
 	 public void ButtonDisconnect(){ 
 	
