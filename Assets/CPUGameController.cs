@@ -244,10 +244,8 @@ public class CPUGameController : MonoBehaviour
 			{
 				var randTex = UnityEngine.Random.Range(0, 4);
 
-				var temp = 0.2f * randTex;
-
 				Vector2 vec = tNextTurn.GetComponent<Renderer>().material.mainTextureOffset;
-				vec.y = temp;
+				vec.y = 0.2f * randTex;
 				tNextTurn.GetComponent<Renderer>().material.mainTextureOffset = vec;
 				particleFX.GetComponent<ParticleSystem>().Play();
 				tNextTurn.GetComponent<Animation>().Play();

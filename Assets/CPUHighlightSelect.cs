@@ -61,10 +61,10 @@ public class CPUHighlightSelect : MonoBehaviour
 	void Start()
 	{
 		radar = transform.Find("/Radar");
-		deltaScreenA = (float)Screen.width * 0.05f;
-		deltaScreenB = (float)Screen.width - (float)Screen.width * 0.05f;
-		maxA = (float)Screen.width * 0.15f;
-		maxB = (float)Screen.width - (float)Screen.width * 0.15f;
+		deltaScreenA = Screen.width * 0.05f;
+		deltaScreenB = Screen.width - Screen.width * 0.05f;
+		maxA = Screen.width * 0.15f;
+		maxB = Screen.width - Screen.width * 0.15f;
 	}
 
 	void  Update()
@@ -144,9 +144,9 @@ public class CPUHighlightSelect : MonoBehaviour
 				CPUGameController.pawnSelected = false;
 				radar.position = new Vector3(-50, radar.position.y, radar.position.z);
 				radar.localScale = Vector3.one;
-				radar.GetComponent<Renderer>().material.SetColor("_Color", new Color(1.0f, 1.0f, 1.0f));
-				float x = ((float)scale - 2) * Mathf.Sin(0.017453292f * radar.eulerAngles.y);
-				float y = ((float)scale - 2) * Mathf.Cos(0.017453292f * radar.eulerAngles.y);
+				radar.GetComponent<Renderer>().material.SetColor("_Color", Color.white);
+				float x = (scale - 2) * Mathf.Sin(Mathf.Deg2Rad * radar.eulerAngles.y);
+				float y = (scale - 2) * Mathf.Cos(Mathf.Deg2Rad * radar.eulerAngles.y);
 				Vector3 direction = new Vector3(-x, 0.0f, -y);
 				CPUGameController.moveCount = 0;
 				pawnObj.GetComponent<Rigidbody>().AddForce(direction * 130.0f, ForceMode.Impulse);

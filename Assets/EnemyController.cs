@@ -37,10 +37,6 @@ public class EnemyController : MonoBehaviour
 
 	float volume;
 
-	public EnemyController()
-	{
-	}
-
 	void Start()
 	{
 		gController = (CPUGameController)Camera.main.GetComponent(typeof(CPUGameController));

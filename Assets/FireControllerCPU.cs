@@ -6,10 +6,6 @@ public class FireControllerCPU : FireController
 {
 	private string pWin;
 	
-	public FireControllerCPU()
-	{
-	}
-	
 	public override void Init()
 	{
 		string lang;

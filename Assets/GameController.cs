@@ -118,7 +118,7 @@ public class GameController : UnityEngine.MonoBehaviour
 	
 	public virtual IEnumerator Start()
 	{
-		var lang = default(string);
+		string lang;
 		if (UnityEngine.Application.systemLanguage == UnityEngine.SystemLanguage.Russian)
 		{
 			lang = "ru";
@@ -147,7 +147,7 @@ public class GameController : UnityEngine.MonoBehaviour
 		particleFX.GetComponent<UnityEngine.ParticleSystem>().Play();
 		particleFX.GetComponent<UnityEngine.AudioSource>().Play();
 		pawns = UnityEngine.GameObject.FindGameObjectsWithTag("Pawn");
-		yield return new UnityEngine.WaitForSeconds((float)1);
+		yield return new UnityEngine.WaitForSeconds(1);
 		commonCount = pawns.Length;
 		tRound.enabled = false;
 	}
@@ -224,9 +224,8 @@ public class GameController : UnityEngine.MonoBehaviour
 		if (commonCount > 0 && !fault)
 		{
 			var randTex = UnityEngine.Random.Range(0, 4);
-			var num = 0.2f * (float)randTex;
 			var t = tNextTurn.GetComponent<UnityEngine.Renderer>().material.mainTextureOffset;
-			t.y = num;
+			t.y = 0.2f * randTex;
 			tNextTurn.GetComponent<UnityEngine.Renderer>().material.mainTextureOffset = t;
 			particleFX.GetComponent<UnityEngine.ParticleSystem>().Play();
 			tNextTurn.GetComponent<UnityEngine.Animation>().Play();
@@ -281,7 +280,7 @@ public class GameController : UnityEngine.MonoBehaviour
 					UnityEngine.Social.ReportProgress(Globals.achievement_skill_check, 100.0f, delegate(bool result)
 					{
 					});
-					yield return new UnityEngine.WaitForSeconds((float)3);
+					yield return new UnityEngine.WaitForSeconds(3);
 				}
 				UnityEngine.Social.ReportProgress(Globals.achievement_classic, 100.0f, delegate(bool result)
 				{
@@ -325,19 +324,19 @@ public class GameController : UnityEngine.MonoBehaviour
 					}
 				}
 				UnityEngine.PlayerPrefs.SetInt("TotalRating", summ);
-				rating = (float)summ / 12.0f;
+				rating = summ / 12.0f;
 				if (!(rating < 3.0f))
 				{
 					UnityEngine.Social.ReportProgress(Globals.achievement_classsic_champion, 100.0f, delegate(bool result)
 					{
 					});
 				}
-				yield return new UnityEngine.WaitForSeconds((float)2);
+				yield return new UnityEngine.WaitForSeconds(2);
 				round = 1;
 				UnityEngine.Application.LoadLevel("MainMenu");
-				yield return new UnityEngine.WaitForSeconds((float)1);
+				yield return new UnityEngine.WaitForSeconds(1);
 			}
-			yield return new UnityEngine.WaitForSeconds((float)2);
+			yield return new UnityEngine.WaitForSeconds(2);
 			UnityEngine.Object.Destroy(goPlayer.gameObject);
 			goPlayer = ((UnityEngine.GameObject)UnityEngine.Object.Instantiate(player, player.transform.position, UnityEngine.Quaternion.identity));
 			goPlayer.SetActive(true);
@@ -346,13 +345,13 @@ public class GameController : UnityEngine.MonoBehaviour
 			round++;
 			SetCoordsXML.SetCoordsFromXML(round);
 			turns = 3;
-			yield return new UnityEngine.WaitForSeconds((float)1);
+			yield return new UnityEngine.WaitForSeconds(1);
 			pawns = UnityEngine.GameObject.FindGameObjectsWithTag("Pawn");
 			maxCombo = 0;
 			tAttempts.sprite = tAttempt3;
 			tRound.text = roundString + round;
 			tRound.enabled = true;
-			yield return new UnityEngine.WaitForSeconds((float)2);
+			yield return new UnityEngine.WaitForSeconds(2);
 			commonCount = pawns.Length;
 			nextTurn = true;
 			playerDumb = 0;
@@ -366,7 +365,7 @@ public class GameController : UnityEngine.MonoBehaviour
 			startGame = true;
 			particleFX.GetComponent<UnityEngine.ParticleSystem>().Play();
 			particleFX.GetComponent<UnityEngine.AudioSource>().Play();
-			yield return new UnityEngine.WaitForSeconds((float)1);
+			yield return new UnityEngine.WaitForSeconds(1);
 			tRound.enabled = false;
 		}
 	}
@@ -374,12 +373,11 @@ public class GameController : UnityEngine.MonoBehaviour
 	public virtual IEnumerator Fault()
 	{
 		turns--;
-		var num = turns;
-		if (num == 1)
+		if (turns == 1)
 		{
 			tAttempts.sprite = tAttempt1;
 		}
-		else if (num == 2)
+		else if (turns == 2)
 		{
 			tAttempts.sprite = tAttempt2;
 		}
@@ -395,7 +393,7 @@ public class GameController : UnityEngine.MonoBehaviour
 			tFault.enabled = true;
 			tFault.GetComponent<UnityEngine.Animator>().Play("DrawAnimation");
 			tFault.GetComponent<UnityEngine.AudioSource>().Play();
-			yield return new UnityEngine.WaitForSeconds((float)1);
+			yield return new UnityEngine.WaitForSeconds(1);
 			nextTurn = true;
 			if (playerDumb >= 3)
 			{
@@ -448,17 +446,13 @@ public class GameController : UnityEngine.MonoBehaviour
 			}
 		}
 		UnityEngine.PlayerPrefs.SetInt("TotalRating", summ);
-		rating = (float)summ / 12.0f;
+		rating = summ / 12.0f;
 		if (!(rating < 3.0f))
 		{
 			UnityEngine.Social.ReportProgress(Globals.achievement_classsic_champion, 100.0f, delegate(bool result)
 			{
 			});
-			yield return new UnityEngine.WaitForSeconds((float)3);
+			yield return new UnityEngine.WaitForSeconds(3);
 		}
-	}
-	
-	public virtual void Main()
-	{
 	}
 }

@@ -151,7 +151,7 @@ public class HighlightSelect : MonoBehaviour {
 			var storeRound = -50;
 			radar.position = new Vector3(storeRound, radar.position.y, radar.position.z);
 			radar.localScale = Vector3.one;
-			(radar.GetComponent("Renderer") as Renderer).material.SetColor("_Color", new Color(1, 1, 1, 1));
+			(radar.GetComponent("Renderer") as Renderer).material.SetColor("_Color", Color.white);
 			
 			// aplica o force na bola, na direção da target/esfera espelho
 			float y = (scale-2) *Mathf.Sin(Mathf.Deg2Rad * radar.eulerAngles.y);

@@ -77,9 +77,9 @@ public class HighlightSelectAdv : MonoBehaviour {
 			storePos.x = storeX;
 			radar.position = storePos;
 			radar.localScale = Vector3.one;
-			radar.GetComponent<Renderer>().material.SetColor("_Color", new Color(1,1,1));				
-			float yAds = (scale-1.4f)*Mathf.Sin(0.017453292f * radar.eulerAngles.y);
-			float zAds = (scale-1.4f)*Mathf.Cos(0.017453292f * radar.eulerAngles.y);					
+			radar.GetComponent<Renderer>().material.SetColor("_Color", Color.white);				
+			float yAds = (scale-1.4f)*Mathf.Sin(Mathf.Deg2Rad * radar.eulerAngles.y);
+			float zAds = (scale-1.4f)*Mathf.Cos(Mathf.Deg2Rad * radar.eulerAngles.y);					
 			Vector3 forwardAds = new Vector3(-yAds,0,-zAds);
 			pawnObj.GetComponent<Rigidbody>().AddForce(forwardAds*130, ForceMode.Impulse);
 			

@@ -105,10 +105,10 @@ public partial class HighlightSelectChallenge : MonoBehaviour
 				selected = false;
 					GameControllerChallenge.nextTurn = false;
 					radar.position = new Vector3(-50,radar.position.y,radar.position.z);
-					radar.localScale = new Vector3(1,1,1);	
-					radar.GetComponent<Renderer>().material.SetColor("_Color", new Color(1, 1, 1));
-					float x = (scale - 2) * Mathf.Sin(0.0174532924F * radar.eulerAngles.y);
-					float y = (scale - 2) * Mathf.Cos(0.0174532924F * radar.eulerAngles.y);
+					radar.localScale = Vector3.one;	
+					radar.GetComponent<Renderer>().material.SetColor("_Color", Color.white);
+					float x = (scale - 2) * Mathf.Sin(Mathf.Deg2Rad * radar.eulerAngles.y);
+					float y = (scale - 2) * Mathf.Cos(Mathf.Deg2Rad * radar.eulerAngles.y);
 					Vector3 direction = new Vector3(-x,0, -y);
 					
 					pawnObj.GetComponent<Rigidbody>().AddForce(direction*130, ForceMode.Impulse);

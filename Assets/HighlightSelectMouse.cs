@@ -108,11 +108,11 @@ public class HighlightSelectMouse : MonoBehaviour
 				radarPos.x = -50;
 				radar.position = radarPos;
 				radar.localScale = Vector3.one;
-				radar.GetComponent<Renderer>().material.SetColor("_Color", new Color(1, 1, 1));
+				radar.GetComponent<Renderer>().material.SetColor("_Color", Color.white);
 				float _x;
 				float _y;
-				_x = (scale - 2) * Mathf.Sin(0.0174532924f * radar.eulerAngles.y);
-				_y = (scale - 2) * Mathf.Cos(0.0174532924f * radar.eulerAngles.y);
+				_x = (scale - 2) * Mathf.Sin(Mathf.Deg2Rad * radar.eulerAngles.y);
+				_y = (scale - 2) * Mathf.Cos(Mathf.Deg2Rad * radar.eulerAngles.y);
 				Vector3 direction = new Vector3(-_x, 0, -_y);
 				pawnObj.GetComponent<Rigidbody>().AddForce(direction * 130, ForceMode.Impulse);
 				float forceX = direction.x <= 0 ? -direction.x : direction.x;

@@ -75,7 +75,7 @@ public class HighlightSelectTA : MonoBehaviour
 
 			radar.position = new Vector3(boardMove, radar.position.y, radar.position.z);
 			radar.localScale = Vector3.one;
-			radar.GetComponent<Renderer>().material.SetColor("_Color", new Color(1,1,1));
+			radar.GetComponent<Renderer>().material.SetColor("_Color", Color.white);
 
 			float x = (scale - 2) * Mathf.Sin(Mathf.Deg2Rad*radar.eulerAngles.y);
 			float y = (scale - 2) * Mathf.Cos(Mathf.Deg2Rad*radar.eulerAngles.y);

@@ -95,7 +95,7 @@ public class HighlightSelectTO : MonoBehaviour
                 hiddenPos.x = -50;
                 radar.position = hiddenPos;
                 radar.localScale = Vector3.one;
-                radar.GetComponent<Renderer>().material.SetColor("_Color", new Color(1, 1, 1));
+                radar.GetComponent<Renderer>().material.SetColor("_Color", Color.white);
                 float x = (scale - 2) * Mathf.Sin((Mathf.Deg2Rad * radar.eulerAngles.y));
                 float y = (scale - 2) * Mathf.Cos((Mathf.Deg2Rad * radar.eulerAngles.y));
                 Vector3 direction = new Vector3(-x, 0, -y);

@@ -14,19 +14,19 @@ public class Localization : MonoBehaviour
 			var reader = new XmlTextReader(new StringReader(xmlfile.text));
 			while (reader.Read())
 			{
-				if (reader.NodeType == XmlNodeType.Element && reader.Name == ("group") && reader.GetAttribute("id") == (group))
+				if (reader.NodeType == XmlNodeType.Element && reader.Name == "group" && reader.GetAttribute("id") == group)
 				{
 					while (reader.Read())
 					{
 						if (reader.NodeType == XmlNodeType.EndElement && reader.Name == "group")
 							break;
-						if (reader.Name == "string" && reader.GetAttribute("id") == (item))
+						if (reader.Name == "string" && reader.GetAttribute("id") == item)
 						{
 							while (reader.Read())
 							{
 								if (reader.NodeType == XmlNodeType.EndElement && reader.Name == "string")
 									break;
-								if (reader.Name == "text" && reader.GetAttribute("lang") == (lang))
+								if (reader.Name == "text" && reader.GetAttribute("lang") == lang)
 								{
 									text = reader.ReadString();
 									break;

@@ -133,11 +133,11 @@ public class MPHighlightSelect : MonoBehaviour {
             int storeRadarZ = -50;
             radar.position = new Vector3(storeRadarZ, radar.position.y, radar.position.z);
             radar.localScale = Vector3.one;
-            radar.GetComponent<Renderer>().material.SetColor("_Color", new Color(1, 1, 1));
+            radar.GetComponent<Renderer>().material.SetColor("_Color", Color.white);
 
             // Push Pawn
-            float x = (scale - 2) * Mathf.Sin(0.0174532924F * radar.eulerAngles.y);
-            float y = (scale - 2) * Mathf.Cos(0.0174532924F * radar.eulerAngles.y);
+            float x = (scale - 2) * Mathf.Sin(Mathf.Deg2Rad * radar.eulerAngles.y);
+            float y = (scale - 2) * Mathf.Cos(Mathf.Deg2Rad * radar.eulerAngles.y);
             Vector3 direction = new Vector3(-x, 0, -y);
             
             if (Network.isServer)

@@ -43,10 +43,6 @@ public class PlayerController : MonoBehaviour
 
 	private CPUGameController gController;
 
-	public PlayerController()
-	{
-	}
-
 	void Start()
 	{
 		gController = (CPUGameController)Camera.main.GetComponent(typeof(CPUGameController));

@@ -6,10 +6,6 @@ public class StarController : MonoBehaviour
 {
 	private int num;
 
-	public StarController()
-	{
-	}
-
 	[RPC]
 	public virtual void SetRank(int rank)
 	{

@@ -7,8 +7,7 @@ public class SwitchLanguageGUI : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		string lang;
-		lang = PlayerPrefs.GetString("Language");
+		string lang = PlayerPrefs.GetString("Language");
 		if (lang == "ru")
 		{
 			GetComponent<GUITexture>().texture = texRu;

@@ -115,17 +115,15 @@ class TCPIPTransportWithHeaders : TCPIPTransport
 	{
 		if (IsSocketConnected(handler) == false) return ENetError.ENET_ERROR;
 
-		byte[] bytes = Data;
-		
 		SendState sendState = new SendState();
 		sendState.Handler = handler;
 
-		sendState.DataToSend = new byte[bytes.Length + 4];
+		sendState.DataToSend = new byte[Data.Length + 4];
 		
-		var dataSizeBytes = BitConverter.GetBytes(bytes.Length);
+		var dataSizeBytes = BitConverter.GetBytes(Data.Length);
 		Buffer.BlockCopy(dataSizeBytes, 0, sendState.DataToSend, 0, dataSizeBytes.Length);
 		
-		Buffer.BlockCopy(bytes, 0, sendState.DataToSend, dataSizeBytes.Length, bytes.Length);
+		Buffer.BlockCopy(Data, 0, sendState.DataToSend, dataSizeBytes.Length, Data.Length);
 		
 		handler.BeginSend(sendState.DataToSend, 0, sendState.DataToSend.Length, 0,
 								new AsyncCallback(SendCallback), sendState);

@@ -40,8 +40,7 @@ namespace Net.ProtobufUdp
         public static void SendData(IPAddress host, int port, UdpPixMessage message)
         {
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-            IPAddress broadcast = host;
-            IPEndPoint localEP = new IPEndPoint(broadcast, port);
+            IPEndPoint localEP = new IPEndPoint(host, port);
 
             byte[] data = UdpPixMessage.SerializeToBytes(message);
 
