@@ -8,8 +8,7 @@ public class SetCoordsXML : MonoBehaviour
 	public static void SetCoordsFromXML(int lvl, string name)
 	{
 		GameObject obj = null;
-		Vector3 coords;
-		coords = new Vector3();
+		Vector3 coords = new Vector3();
 		string att = null;
 		int numBt = 1;
 		var xmlfile = Resources.Load("XmlFile" + name) as TextAsset;
@@ -44,8 +43,7 @@ public class SetCoordsXML : MonoBehaviour
 	public static void SetCoordsFromXML(int lvl)
 	{
 		GameObject obj = null;
-		Vector3 coords;
-		coords = new Vector3();
+		Vector3 coords = new Vector3();
 		string att = null;
 		int numBt = 1;
 		var xmlfile = Resources.Load("XmlFile") as TextAsset;
@@ -80,8 +78,7 @@ public class SetCoordsXML : MonoBehaviour
 	public static void SetCoordsFromXML(int lvl, GameObject prefab, string name)
 	{
 		GameObject obj = null;
-		Vector3 coords;
-		coords = new Vector3();
+		Vector3 coords = new Vector3();
 		string att = null;
 		int numBt = 1;
 		var xmlfile = Resources.Load("XmlFile" + name) as TextAsset;
