@@ -118,7 +118,7 @@ public class CPUGameController : MonoBehaviour
 		SetCoordsXML.SetCoordsFromXML(enemyLevel, "Enemy");
 		SetCoordsXML.SetCoordsFromXML(playerLevel, "Player");
 
-		tRound.text = ((roundString) + (round.ToString()));
+		tRound.text = roundString + round.ToString();
 		tRound.gameObject.SetActive(true);
 
 		yield return new WaitForSeconds(0.5f);
@@ -138,7 +138,7 @@ public class CPUGameController : MonoBehaviour
 
 		nextTurn = true;
 		startGame = true;
-		tRound.text = (start1P);
+		tRound.text = start1P;
 
 		particleFX.GetComponent<ParticleSystem>().Play();
 		particleFX.GetComponent<AudioSource>().Play();
@@ -155,7 +155,7 @@ public class CPUGameController : MonoBehaviour
 		if (Input.GetKeyDown(KeyCode.Space))
 			StartCoroutine_Auto(EndGame());
 
-		if (((startCalc == true) && (isCalc == false)) && ((moveCount == 0) && (pMoveCount == 0)))
+		if (startCalc == true && isCalc == false && moveCount == 0 && pMoveCount == 0)
 		{
 			startCalc = false;
 			isCalc = true;
@@ -164,19 +164,19 @@ public class CPUGameController : MonoBehaviour
 			{
 				if (maxCombo == 2)
 				{
-					tCombo.text = (comboString + " x2");
+					tCombo.text = comboString + " x2";
 					tCombo.color = Color.green;
 				}
 
 				if (maxCombo == 3)
 				{
-					tCombo.text = (comboString + " x3");
+					tCombo.text = comboString + " x3";
 					tCombo.color = Color.cyan;
 				}
 
 				if (maxCombo == 4)
 				{
-					tCombo.text = (comboString + " x4");
+					tCombo.text = comboString + " x4";
 					tCombo.color = Color.yellow;
 				}
 
@@ -211,20 +211,20 @@ public class CPUGameController : MonoBehaviour
 
 		if (blackTurns)
 		{
-			if (enemyCollide || (!playerCollide))
+			if (enemyCollide || !playerCollide)
 				enemyFault = true;
 		}
 
 		if (!blackTurns)
 		{
-			if (playerCollide || (!enemyCollide))
+			if (playerCollide || !enemyCollide)
 				playerFault = true;
 		}
 
-		if ((pawns.Length < 5) || (blues.Length < 5))
+		if (pawns.Length < 5 || blues.Length < 5)
 			tRestart.SetActive(false);
 
-		if ((blues.Length <= 0) && (pawns.Length <= 0))
+		if (blues.Length <= 0 && pawns.Length <= 0)
 		{
 			draw = true;
 			nextTurn = false;
@@ -238,9 +238,9 @@ public class CPUGameController : MonoBehaviour
 			isCalc = false;
 			startCalc = false;
 		}
-		else if (((pawns.Length > 0) && (blues.Length > 0)) && ((draw == false) && (gameOver == false)))
+		else if (pawns.Length > 0 && blues.Length > 0 && draw == false && gameOver == false)
 		{
-			if ((playerFault == false) && (blackTurns == false))
+			if (playerFault == false && blackTurns == false)
 			{
 				var randTex = UnityEngine.Random.Range(0, 4);
 
@@ -258,7 +258,7 @@ public class CPUGameController : MonoBehaviour
 				isCalc = false;
 				startCalc = false;
 			}
-			else if (((enemyFault == false) && (blackTurns == true)))
+			else if (enemyFault == false && blackTurns == true)
 			{
 				enemyCollide = false;
 				playerCollide = false;
@@ -268,7 +268,7 @@ public class CPUGameController : MonoBehaviour
 				enemyFault = false;
 				playerFault = false;
 			}
-			else if ((enemyFault == true))
+			else if (enemyFault == true)
 			{
 				tFault.enabled = true;
 				tFault.text = CPUFail;
@@ -293,7 +293,7 @@ public class CPUGameController : MonoBehaviour
 				enemyFault = false;
 				playerFault = false;
 			}
-			else if ((playerFault == true))
+			else if (playerFault == true)
 			{
 				tFault.enabled = true;
 				tFault.text = playerFail;
@@ -318,7 +318,7 @@ public class CPUGameController : MonoBehaviour
 				startCalc = false;
 			}
 		}
-		else if ((((pawns.Length == 0) && (blues.Length > 0)) && startGame) && ((gameOver == false) && (draw == false)))
+		else if (pawns.Length == 0 && blues.Length > 0 && startGame && gameOver == false && draw == false)
 		{
 			enemyLevel++;
 
@@ -328,7 +328,7 @@ public class CPUGameController : MonoBehaviour
 
 				isCalc = false;
 			}
-			else if ((enemyLevel <= 10))
+			else if (enemyLevel <= 10)
 			{
 				PlayerPrefs.SetInt("Battle1PlayerLevel", playerLevel);
 				PlayerPrefs.SetInt("Battle1EnemyLevel", enemyLevel);
@@ -347,7 +347,7 @@ public class CPUGameController : MonoBehaviour
 				isCalc = false;
 			}
 		}
-		else if (((blues.Length == 0) && startGame) && (draw == false))
+		else if (blues.Length == 0 && startGame && draw == false)
 		{
 			gameOver = true;
 
@@ -364,10 +364,10 @@ public class CPUGameController : MonoBehaviour
 
 		yield return new WaitForSeconds(0.3f);
 
-		if ((pawns.Length < 5) || (blues.Length < 5))
+		if (pawns.Length < 5 || blues.Length < 5)
 			tRestart.SetActive(false);
 
-		if ((blues.Length <= 0) && (pawns.Length <= 0))
+		if (blues.Length <= 0 && pawns.Length <= 0)
 		{
 			draw = true;
 			nextTurn = false;
@@ -381,7 +381,7 @@ public class CPUGameController : MonoBehaviour
 			isCalc = false;
 			startCalc = false;
 		}
-		else if (((pawns.Length > 0) && (gameOver == false)) && (draw == false))
+		else if (pawns.Length > 0 && gameOver == false && draw == false)
 		{
 			if (blues.Length == 0 && !draw)
 			{
@@ -397,7 +397,7 @@ public class CPUGameController : MonoBehaviour
 				enemyCollide = false;
 				playerCollide = false;
 				playerFault = false;
-				tRound.text = (startCPU);
+				tRound.text = startCPU;
 				tRound.gameObject.SetActive(true);
 
 				yield return new WaitForSeconds(1);
@@ -413,7 +413,7 @@ public class CPUGameController : MonoBehaviour
 				enemyCollide = false;
 				playerCollide = false;
 				enemyFault = false;
-				tRound.text = (start1P);
+				tRound.text = start1P;
 				tRound.gameObject.SetActive(true);
 
 				yield return new WaitForSeconds(1);
@@ -426,7 +426,7 @@ public class CPUGameController : MonoBehaviour
 				startCalc = false;
 			}
 		}
-		else if (((((pawns.Length == 0) && (blues.Length > 0)) && startGame) && (gameOver == false)) && (draw == false))
+		else if (pawns.Length == 0 && blues.Length > 0 && startGame && gameOver == false && draw == false)
 		{
 			enemyLevel++;
 
@@ -437,7 +437,7 @@ public class CPUGameController : MonoBehaviour
 				isCalc = false;
 				startCalc = false;
 			}
-			else if ((enemyLevel <= 10))
+			else if (enemyLevel <= 10)
 			{
 				PlayerPrefs.SetInt("Battle2PlayerLevel", playerLevel);
 				PlayerPrefs.SetInt("Battle2EnemyLevel", enemyLevel);
@@ -461,9 +461,9 @@ public class CPUGameController : MonoBehaviour
 
 	public virtual IEnumerator EndRound(bool team)
 	{
-		PlayerPrefs.SetInt(((("Battle") + (logicNum.ToString())) + ("Round")), round + 1);
+		PlayerPrefs.SetInt("Battle" + logicNum.ToString() + "Round", round + 1);
 
-		if ((((enemyLevel > 10) || (playerLevel > 10))))
+		if (enemyLevel > 10 || playerLevel > 10)
 		{
 			enemyLevel = 1;
 			playerLevel = 1;
@@ -492,7 +492,7 @@ public class CPUGameController : MonoBehaviour
 
 		turns = 3;
 
-		tRound.text = ((roundString) + (round.ToString()));
+		tRound.text = roundString + round.ToString();
 		tRound.gameObject.SetActive(true);
 
 		yield return new WaitForSeconds(1);
@@ -558,8 +558,8 @@ public class CPUGameController : MonoBehaviour
 	public virtual void Fail()
 	{
 		playerLevel++;
-		PlayerPrefs.SetInt(((("Battle") + (logicNum.ToString())) + ("EnemyLevel")), enemyLevel);
-		PlayerPrefs.SetInt(((("Battle") + (logicNum.ToString())) + ("PlayerLevel")), playerLevel);
+		PlayerPrefs.SetInt("Battle" + logicNum.ToString() + "EnemyLevel", enemyLevel);
+		PlayerPrefs.SetInt("Battle" + logicNum.ToString() + "PlayerLevel", playerLevel);
 
 		ObserveE();
 
@@ -584,9 +584,9 @@ public class CPUGameController : MonoBehaviour
 
 	public virtual void GameOver()
 	{
-		PlayerPrefs.SetInt(((("Battle") + (logicNum.ToString())) + ("EnemyLevel")), 1);
-		PlayerPrefs.SetInt(((("Battle") + (logicNum.ToString())) + ("PlayerLevel")), 1);
-		PlayerPrefs.SetInt(((("Battle") + (logicNum.ToString())) + ("Round")), 1);
+		PlayerPrefs.SetInt("Battle" + logicNum.ToString() + "EnemyLevel", 1);
+		PlayerPrefs.SetInt("Battle" + logicNum.ToString() + "PlayerLevel", 1);
+		PlayerPrefs.SetInt("Battle" + logicNum.ToString() + "Round", 1);
 
 		tGameOver.SetActive(true);
 		tGameOver.GetComponent<AudioSource>().Play();
@@ -622,9 +622,9 @@ public class CPUGameController : MonoBehaviour
 			yield return new WaitForSeconds(4);
 		}
 
-		PlayerPrefs.SetInt(((("Battle") + (logicNum.ToString())) + ("EnemyLevel")), 1);
-		PlayerPrefs.SetInt(((("Battle") + (logicNum.ToString())) + ("PlayerLevel")), 1);
-		PlayerPrefs.SetInt(((("Battle") + (logicNum.ToString())) + ("Round")), 1);
+		PlayerPrefs.SetInt("Battle" + logicNum.ToString() + "EnemyLevel", 1);
+		PlayerPrefs.SetInt("Battle" + logicNum.ToString() + "PlayerLevel", 1);
+		PlayerPrefs.SetInt("Battle" + logicNum.ToString() + "Round", 1);
 
 		round = 1;
 		playerLevel = 1;
